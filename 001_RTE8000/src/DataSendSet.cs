@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using TORRADOR.Readers.FullPage;
 
 namespace RTE8000
 {
@@ -34,7 +35,7 @@ namespace RTE8000
 		public bool autoDisableAfterRead;
 		public RFIDDataToSend rfid;
 		public byte progress;
-		public RTE8000ImageFormats imageFormat;
+		public ImageFormats imageFormat;
 		public UHFDataToSend uhf;
 
 		public class Flags

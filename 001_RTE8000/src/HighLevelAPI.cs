@@ -1,6 +1,23 @@
 using System;
 using System.Text;
 using System.Runtime.InteropServices;
+using TORRADOR.Readers.FullPage;
+
+namespace TORRADOR.Readers.FullPage
+{
+	public enum ReaderState
+	{
+		READER_NOT_INITIALISED = 0,
+		READER_ENABLED = 1,
+		READER_DISABLED = 2,
+		READER_ASLEEP = 3,
+		READER_READING = 4,
+		READER_ERRORED = 5,
+		READER_FATAL_ERRORED = 6,
+		READER_TERMINATED = 7,  
+		READER_SUSPENDED = 8
+	};
+}
 
 namespace RTE8000
 {
@@ -230,18 +247,6 @@ namespace RTE8000
 		public static extern byte IsInitialised();
 
 
-		public enum ReaderState
-		{
-			READER_NOT_INITIALISED = 0,
-			READER_ENABLED = 1,
-			READER_DISABLED = 2,
-			READER_ASLEEP = 3,
-			READER_READING = 4,
-			READER_ERRORED = 5,
-			READER_FATAL_ERRORED = 6,
-			READER_TERMINATED = 7,  
-			READER_SUSPENDED = 8
-		};
 
 		/// <summary>
 		/// Returns the current state of the camera reader.
@@ -546,7 +551,7 @@ namespace RTE8000
 			{
 				// Check the C# enums, because they have to be hard coded, against the DLL enums, which are created fom the publioc header file
 				if (!CheckEnumCount(GetErrorCodeCount(), 146, "ErrorCode") ||
-					!CheckEnumCount(GetEventCodeCount(), Enum.GetValues(typeof(RTE8000EventCode)).Length, "EventCode") ||
+					!CheckEnumCount(GetEventCodeCount(), Enum.GetValues(typeof(EventCode)).Length, "EventCode") ||
 					!CheckEnumCount(GetDataTypeCount(), (Int32)RTE8000DataType.NUM_RTE_DATATYPES, "DataTypeCode"))
 				{
 					retVal = RTE8000ErrorCode.ERROR_MISMATCH_IN_AN_ENUM;

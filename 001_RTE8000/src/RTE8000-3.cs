@@ -5,7 +5,7 @@ using System.Drawing;
 // Streaming callbacks have an extra 'int' passed in as a parameter for
 // context.
 
-namespace RTE8000
+namespace TORRADOR.Readers.FullPage
 {
     ///////////////////////////////////////////////////////////
     //  Sound Settings
@@ -105,7 +105,7 @@ namespace RTE8000
     //  Image formats
     ///////////////////////////////////////////////////////////
 
-    public enum RTE8000ImageFormats
+    public enum ImageFormats
     {
         RTE_GDIPLUSBITMAP = 0,
         RTE_BMP = 6,
@@ -113,7 +113,10 @@ namespace RTE8000
         RTE_PNG = 75,
         RTE_JPEG2000 = 163
     };
+}
 
+namespace RTE8000
+{
     ///////////////////////////////////////////////////////////
     //  Result values
     ///////////////////////////////////////////////////////////
@@ -292,11 +295,15 @@ namespace RTE8000
         CUSTOM_ERROR_CODE_MAX = 131071
     };
 
+}
+
+namespace TORRADOR.Readers.FullPage
+{
     ///////////////////////////////////////////////////////////
     //  Event Codes
     ///////////////////////////////////////////////////////////
 
-    public enum RTE8000EventCode
+    public enum EventCode
     {
         DOC_ON_WINDOW = 0,
         DOC_REMOVED = 1,
@@ -329,8 +336,18 @@ namespace RTE8000
         UHF_READ_COMPLETE = 28,
         DOC_FEED_COMPLETE = 29,
         DOC_FEED_FAILED = 30,
-        DIRT_DETECTED_ON_SCANNER_WINDOW = 31
+        DIRT_DETECTED_ON_SCANNER_WINDOW = 31,
+        RESET_LOADED = 32,
+        PLUGIN_LICENSE_NO = 33,
+        RFID_COMPLETE = 34
     };
+
+}
+
+namespace RTE8000
+{
+    using TORRADOR.Readers.FullPage;
+    using CertType = TORRADOR.Readers.Modules.RF.CertType;
 
     ///////////////////////////////////////////////////////////
     //  Authentication Data
@@ -372,19 +389,13 @@ namespace RTE8000
     /////////////////////////////////////////////////////////
 
     [UnmanagedFunctionPointer( CallingConvention.Cdecl )]
-    public delegate void RTE8000EventCallback( int aParam, RTE8000EventCode aEventType );
+    public delegate void RTE8000EventCallback( int aParam, EventCode aEventType );
 
     [UnmanagedFunctionPointer( CallingConvention.Cdecl )]
     public delegate void RTE8000ErrorCallback( RTE8000ErrorCode aErrorCode, string aErrorMsg );
 
     [UnmanagedFunctionPointer( CallingConvention.Cdecl )]
     public delegate byte RTE8000CertificateCallback( IntPtr aCertIdentifier, int aCertIdentifierLen, CertType aCertType, IntPtr aCertBuffer, ref int aCertBufferLen );
-
-    [UnmanagedFunctionPointer( CallingConvention.Cdecl )]
-    public delegate void RTE8000AuthImagesCallback( RTE8000AuthDataType aDataItem, Bitmap aSnippet1, string aThresh1, Bitmap aSnippet2, string aThresh2 );
-
-    [UnmanagedFunctionPointer( CallingConvention.Cdecl )]
-    public delegate void RTE8000AuthResultsCallback( RTE8000AuthResult aDataItem, string aResults );
 
     /////////////////////////////////////////////////////////
     // RTE 8000 Settings
@@ -433,7 +444,7 @@ namespace RTE8000
         public LoggingSettings puLoggingSettings;
 
         //Optional systems
-        public TORRADORSwipeSettings puSwipeSettings;   // Swipe reader settings
+        public TORRADOR.Readers.Modules.Swipe.SwipeSettings puSwipeSettings;   // Swipe reader settings
         public UHFSettings puUHFSettings;    // UHF reader settings
 
         //Pointers to the directories to pass to RTE_Initialise
@@ -445,6 +456,10 @@ namespace RTE8000
         public IntPtr puDataDir;               //  Override <ReaderDir>\data if not empty.  This overrides puReaderDir
     };
 
+}
+
+namespace TORRADOR.Readers.FullPage
+{
     /////////////////////////////////////////////////////////
     //  Variant Settings
     /////////////////////////////////////////////////////////

@@ -373,6 +373,8 @@ namespace TORRADOR.Readers
 		ERROR_SUBIMAGE_EXTRACT = 191,
 		NUM_ERROR_CODES = 192, //! This is the number of enums in the error code list.
 		ERROR_MISMATCH_IN_AN_ENUM = 193, // Number Specific Datatype etc..
+		ERROR_INVALID_PARAMETER_LENGTH = 194,
+		ERROR_DEVICE_WARNING = 195,
 		
 		// Allow extensions with custom error codes
 		CUSTOM_ERROR_CODE_MIN = (2*(int)short.MaxValue)+2,

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using TORRADOR.Readers.FullPage;
 
 namespace RTE8000.LowLevelAPI
 {
@@ -210,7 +211,7 @@ namespace RTE8000.LowLevelAPI
         (
         bool aBlocking,
         string aBACString,
-        ANTENNA_MODE aAntennaMode,
+        TORRADOR.Readers.Modules.RF.AntennaMode aAntennaMode,
         int aMaxAPDUAttempts,
         int aDefaultChipBaudRate,
         byte aSelectLDSApplication,
@@ -225,7 +226,7 @@ namespace RTE8000.LowLevelAPI
         (
         bool aBlocking,
         string aBACString,
-        ANTENNA_MODE aAntennaMode,
+        TORRADOR.Readers.Modules.RF.AntennaMode aAntennaMode,
         int aMaxAPDUAttempts,
         int aDefaultChipBaudRate,
         byte aSelectLDSApplication,

@@ -169,7 +169,8 @@ namespace TORRADOR.Readers.FullPage
             ErrorCode result = HighLevelAPI.Initialise(
                 dataCallback, eventCallback, errorCallback, certificateCallback, aProcessMessages, aProcessInputMessages, IntPtr.Zero);
             
-            result =VerifyEnumCounts();
+            if (result == ErrorCode.NO_ERROR_OCCURRED)
+                result = VerifyEnumCounts();
 
             return result;
         }

@@ -379,6 +379,7 @@ namespace TORRADOR.Readers.FullPage
 		CD_PROCESS_RESULT_RF = 94,					//!< Gets results from RF Process 
 		CD_VERIFIER_RESULT = 95,					//!< Gets results from an OCR process 
 		NUM_RTE_DATATYPES,							//!< Number of enum values.
+		CD_SC_EXTERNAL_AUTH_DATA,					//!< Contactless external authentication data, not counted in NUM_RTE_DATATYPES.
 		CD_PLUGIN = 268435456,
 		CD_BARCODE_1D_INDUSTRIAL_2_OF_5 = 268435457,
 		CD_BARCODE_1D_INTERLEAVED_2_OF_5 = 268435458,
@@ -474,5 +475,159 @@ namespace TORRADOR.Readers.FullPage
 		public byte puUltravioletImageDisableOverride;
 		public byte puConfirmImageDisableOverride;
 		public byte puSendImagesAccordingToLayoutDB;
+	}
+
+	public delegate void EventDelegate(EventCode aEventType);
+
+	public enum FIR_FINGER_POSITION
+	{
+	}
+
+	public enum FIR_IMG_COMPRESSION
+	{
+	}
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential,Pack=1)]	
+	public struct HardwareConfig
+	{
+	}
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential,Pack=1)]	
+	public struct IcaoFieldPosns
+	{
+	}
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential,Pack=1)]	
+	public struct ImageDebug
+	{
+	}
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential,Pack=1)]	
+	public struct ImageSettings
+	{
+	}
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential,Pack=1)]	
+	public struct ImgSettings
+	{
+	}
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential,Pack=1)]	
+	public struct LedSettings
+	{
+	}
+
+	public struct LocateInfo
+	{
+	}
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential,Pack=1)]	
+	public struct LoggingSettings
+	{
+	}
+
+	public delegate void MrzCorrectionDelegate(ref string aMrzLine1, ref string aMrzLine2, ref string aMrzLine3, int aLineCount);
+
+	public enum OCRDocID
+	{
+	}
+
+	public enum OCRDTypeStrPos
+	{
+	}
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential,Pack=1)]	
+	public struct OCRSettings
+	{
+	}
+
+	public enum OCRType
+	{
+	}
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential,Pack=1)]	
+	public struct OCRUserSettings
+	{
+	}
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential,Pack=1)]	
+	public struct PhotoSettings
+	{
+	}
+
+	public struct PluginData
+	{
+		public object							puData;
+		public DataFormat						puDataFormat;
+		public PluginID							puFeatureTypeID;
+		public int								puTotalFeatures;
+		public int								puFeatureNum;
+		public PluginRegion						puFeatureRegion;
+		public int								puPartNum;
+		public int								puTotalParts;
+		public int								puECINumber;
+		public string							puFeatureName;
+		public string							puFieldName;
+	}
+
+	public enum PluginID
+	{
+	}
+
+	public struct PluginRegion
+	{
+		public System.Drawing.Point				puTopLeft;
+		public System.Drawing.Point				puTopRight;
+		public System.Drawing.Point				puBottomRight;
+		public System.Drawing.Point				puBottomLeft;
+	}
+
+	public enum ProcessCategory
+	{
+	}
+
+	public enum ProcessType
+	{
+	}
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential,Pack=1)]	
+	public struct QaCodelineMeasurements
+	{
+	}
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential,Pack=1)]	
+	public struct RFIDDataToSend
+	{
+	}
+
+	public delegate bool RFPasswordDelegate(
+		ref Modules.RF.RFAccessControlPasswords aPasswordsInOut, 
+		bool aOnlyAcceptsMRZ, 
+		ref Modules.RF.AccessControlPasswordMethod aPasswordMethodOut, 
+		ref bool aChipRemovedFromFieldOut);
+
+	public delegate bool SignRequestDelegate(
+		byte[] aBufferToSign, 
+		byte[] aCertificate, 
+		Modules.RF.CertType aCertType, 
+		out byte[] aSignature);
+
+	public delegate bool SkipPluginDelegate(string aPluginName);
+
+	public struct UHFTagIDData
+	{
+		public int								puManufacturerID;
+		public int								puMaskDesignerID;
+		public int								puModelNumber;
+		public long								puSerialNumber;
+		public byte[ ]							puRawDataBuffer;
+	}
+
+	public struct UHFTagMemoryData
+	{
+		public byte[ ]							puUID;
+		public byte[ ]							puDataBuffer;
+		public Modules.UHF.MemoryBank			puMemoryBank;
+		public uint								puBankOffset;
 	}
 }

@@ -6,7 +6,7 @@ using System.Drawing.Imaging;
 using System.Text;
 
 using TORRADOR.Readers.FullPage;
-using TORRADOR.Readers.Modules.RF;
+using static TORRADOR.Readers.Modules.RF;
 using TORRADOR.Readers.Modules.Swipe;
 
 // Marshaller.cs ensures the correct marshalling between Unmanaged and .Net Managed data
@@ -294,7 +294,7 @@ namespace TORRADOR.Readers.Interop
 
 			for (int i = 0; i < lInteropDG3FingerprintData.puFIRNumFingers; i++)
 			{
-				int lOffset = lDG3FingerprintDataSize + (i * 4);
+				int lOffset = lDG3FingerprintDataSize + (i * IntPtr.Size);
 
 				IntPtr lInteropDG3FingerImagePointer = Marshal.ReadIntPtr(aDataPtr, lOffset);
 
@@ -634,12 +634,12 @@ namespace TORRADOR.Readers.Interop
 			lManagedAAMVAData.Parsed = lAAMVAData.Parsed;
 			lManagedAAMVAData.Header = lAAMVAData.Header;
 			lManagedAAMVAData.DataItemCount = lAAMVAData.DataItemCount;
-			lManagedAAMVAData.DataItems = new TORRADOR.Readers.Interop.AAMVADataItem[lAAMVAData.DataItemCount];
+			lManagedAAMVAData.DataItems = new TORRADOR.Readers.AAMVADataItem[lAAMVAData.DataItemCount];
 
 			int lSizeOfCodelineElement = Marshal.SizeOf(typeof(TORRADOR.Readers.Interop.AAMVADataItem));
 			for (int i = 0; i < lAAMVAData.DataItemCount; i++)
 			{
-				IntPtr lPtrToCodeline = new IntPtr(lAAMVAData.DataItems.ToInt32() + (lSizeOfCodelineElement * i));
+				IntPtr lPtrToCodeline = new IntPtr(lAAMVAData.DataItems.ToInt64() + (lSizeOfCodelineElement * i));
 
 				TORRADOR.Readers.Interop.AAMVADataItem lAAMVADataItem
 					 = (TORRADOR.Readers.Interop.AAMVADataItem)Marshal.PtrToStructure(lPtrToCodeline, typeof(TORRADOR.Readers.Interop.AAMVADataItem));

@@ -6,6 +6,7 @@ using System.Threading;
 using TORRADOR.Readers.FullPage;
 using TORRADOR.Readers.FullPage.LowLevel;
 using TORRADOR.Readers.Interop;
+using DataDelegate = TORRADOR.Readers.FullPage.LowLevel.DataDelegate;
 
 namespace TORRADOR.Readers.Modules
 {

@@ -4,6 +4,8 @@ using System.Threading;
 using TORRADOR.Readers.FullPage;
 using TORRADOR.Readers.FullPage.LowLevel;
 using TORRADOR.Readers.Interop;
+using DataDelegate = TORRADOR.Readers.FullPage.LowLevel.DataDelegate;
+using EventDelegate = TORRADOR.Readers.FullPage.LowLevel.EventDelegate;
 
 namespace TORRADOR.Readers.Modules
 {

@@ -13,7 +13,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 
 using TORRADOR.Readers.FullPage;
-using ReaderExpoCore.Source.CustomControls;
 using ReaderExpoCore.Source.FloatingWindow;
 using ReaderExpoCore.Source.Reader;
 using ReaderExpoCore.Source.Utils;

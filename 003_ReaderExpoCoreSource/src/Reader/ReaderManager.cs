@@ -20,7 +20,7 @@ using ReaderExpoCore.Source.Interface;
 using ReaderExpoCore.Source.Utils;
 using Task = System.Threading.Tasks.Task;
 using TORRADOR.Readers;
-using TORRADOR.Readers.Modules.RF;
+using static TORRADOR.Readers.Modules.RF;
 
 using Timer = System.Timers.Timer;
 using ReaderExpoCore.Source.FloatingPanel;
@@ -78,7 +78,7 @@ namespace ReaderExpoCore.Source.Reader
         /// SDK state captured on Suspend and reapplied on Resume. It starts as Enabled, so a resume
         /// with no earlier suspend enables the reader.
         /// </summary>
-        TORRADOR.Readers.FullPage.ReaderState prPreviousState = TORRADOR.Readers.FullPage.ReaderState.Enabled;
+        TORRADOR.Readers.FullPage.ReaderState prPreviousState = TORRADOR.Readers.FullPage.ReaderState.READER_ENABLED;
 
         /// <summary>
         /// Snapshot taken by StoreSettings on each ResetLoaded event, before ClearSettings resets
@@ -198,7 +198,7 @@ namespace ReaderExpoCore.Source.Reader
                 SystemEvents.PowerModeChanged += OnPowerModeChanged;
 
                 // set the reader to asleep
-                Reader.SetState(TORRADOR.Readers.FullPage.ReaderState.Asleep, true);
+                Reader.SetState(TORRADOR.Readers.FullPage.ReaderState.READER_ASLEEP, true);
 
                 // attempt to initialise the reader
                 ErrorCode lErr = Reader.Initialise(DataCallbackThreadHelper, EventCallbackThreadHelper,
@@ -206,7 +206,7 @@ namespace ReaderExpoCore.Source.Reader
 
                 // Success here only means the call was accepted. Readiness is signalled later by a
                 // ReaderStatus event.
-                if (lErr != ErrorCode.Success)
+                if (lErr != ErrorCode.NO_ERROR_OCCURRED)
                 {
                     ErrorManager.Instance.FireReaderError(lErr, lErr.ToString());
                 }
@@ -275,7 +275,7 @@ namespace ReaderExpoCore.Source.Reader
         /// </summary>
         public void ForceRead()
         {
-            Reader.SetState(TORRADOR.Readers.FullPage.ReaderState.Enabled, true);
+            Reader.SetState(TORRADOR.Readers.FullPage.ReaderState.READER_ENABLED, true);
         }
 
         public void EnableSaveImages(SaveImages aSaveImages)
@@ -347,18 +347,18 @@ namespace ReaderExpoCore.Source.Reader
             }
 
             // convert state arg
-            var lState = TORRADOR.Readers.FullPage.ReaderState.Enabled;
+            var lState = TORRADOR.Readers.FullPage.ReaderState.READER_ENABLED;
 
             // The Enabled value above is only an initial value; every path that reaches SetState
             // assigns lState in this chain.
             if (pState == ReaderState.Enabled)
-                lState = TORRADOR.Readers.FullPage.ReaderState.Enabled;
+                lState = TORRADOR.Readers.FullPage.ReaderState.READER_ENABLED;
             else if (pState == ReaderState.Disabled)
-                lState = TORRADOR.Readers.FullPage.ReaderState.Disabled;
+                lState = TORRADOR.Readers.FullPage.ReaderState.READER_DISABLED;
             else if (pState == ReaderState.Asleep)
-                lState = TORRADOR.Readers.FullPage.ReaderState.Asleep;
+                lState = TORRADOR.Readers.FullPage.ReaderState.READER_ASLEEP;
             else if (pState == ReaderState.Suspended)
-                lState = TORRADOR.Readers.FullPage.ReaderState.Suspended;
+                lState = TORRADOR.Readers.FullPage.ReaderState.READER_SUSPENDED;
             else
             {
                 ErrorManager.Instance.FireError(MessageLevel.Warning,
@@ -372,7 +372,7 @@ namespace ReaderExpoCore.Source.Reader
 
             // A failed SetState is a MinorError only. No status is sent from here; status updates
             // to the interface come from the ReaderStatus branch of EventCallback.
-            if (lErr != ErrorCode.Success)
+            if (lErr != ErrorCode.NO_ERROR_OCCURRED)
             {
                 ErrorManager.Instance.FireError(MessageLevel.MinorError,
                                                 "An error has occured while trying to set the reader state.", 
@@ -415,7 +415,7 @@ namespace ReaderExpoCore.Source.Reader
             if (prIsDestructing || prHasSeriousError)
             {
                 ErrorManager.Instance.FireError(MessageLevel.MinorError,
-                                                "Could not commit setting changes to the reader.");
+                                                "Could not commit setting changes to the reader.", null);
 
                 // On refusal the queue is left untouched, so its callbacks run on a later
                 // successful commit.
@@ -442,7 +442,7 @@ namespace ReaderExpoCore.Source.Reader
 
                 // update the reader settings
                 lErr = Reader.UpdateSettings(lSettings);
-                lSuccess = lErr == ErrorCode.Success;
+                lSuccess = lErr == ErrorCode.NO_ERROR_OCCURRED;
 
                 if (lSuccess && this.OnSettingsCommitted != null)
                 {
@@ -504,14 +504,14 @@ namespace ReaderExpoCore.Source.Reader
             this.HandleSaveBinaryFiles(aDataType, aData);
 
             // Output the image progress completed when this datatype
-            if (aDataType == DataType.ImageProgress)
+            if (aDataType == DataType.CD_READ_PROGRESS)
             {
                 // Progress items go only to the interface and never to the feature manager.
                 CoreManager.Instance.InterfaceCallback(new InterfaceEventArgs(TaskType.ReadProgress, aData));
             }
 
             // Contactless external auth data type is not processed
-            else if (aDataType == DataType.AuthData)
+            else if (aDataType == DataType.CD_SC_EXTERNAL_AUTH_DATA)
             {
             }
 
@@ -555,7 +555,7 @@ namespace ReaderExpoCore.Source.Reader
             // handle event types
             switch (aEventType)
             {
-                case EventCode.ResetLoaded:
+                case EventCode.RESET_LOADED:
                     // save the settings and clear fields for next page
                     this.StoreSettings();
                     // The snapshot is taken first, so prSavedSettings holds the settings as they
@@ -563,13 +563,13 @@ namespace ReaderExpoCore.Source.Reader
                     this.ClearSettings();
                     break;
 
-                case EventCode.PluginLicenseNo:
+                case EventCode.PLUGIN_LICENSE_NO:
                     // all plugins enabled by default - disable anything that's not licensed
                     this.DisableAllPlugins();
                     // The whole plugin list is walked each time this event arrives.
                     break;
 
-                case EventCode.ReaderStatus:
+                case EventCode.READER_STATE_CHANGED:
                     // check for initialisation/status update
                     var lStatus = Reader.GetState();
 
@@ -580,10 +580,10 @@ namespace ReaderExpoCore.Source.Reader
                     // check runs before the switch below updates prLastReaderState.
                     if (prLastReaderState == ReaderState.Shutdown)
                     {
-                        if (lStatus == TORRADOR.Readers.FullPage.ReaderState.Asleep ||
-                            lStatus == TORRADOR.Readers.FullPage.ReaderState.Disabled ||
-                            lStatus == TORRADOR.Readers.FullPage.ReaderState.Enabled ||
-                            lStatus == TORRADOR.Readers.FullPage.ReaderState.Suspended)
+                        if (lStatus == TORRADOR.Readers.FullPage.ReaderState.READER_ASLEEP ||
+                            lStatus == TORRADOR.Readers.FullPage.ReaderState.READER_DISABLED ||
+                            lStatus == TORRADOR.Readers.FullPage.ReaderState.READER_ENABLED ||
+                            lStatus == TORRADOR.Readers.FullPage.ReaderState.READER_SUSPENDED)
                         {
                             // Cleared right after the call, so later returns to Shutdown do not
                             // fire the init callback again.
@@ -602,45 +602,45 @@ namespace ReaderExpoCore.Source.Reader
                     {
                         // ReadingData passes through unchanged, FatalError is folded into Error,
                         // and Uninitialised into Shutdown. Any SDK state not listed sends nothing.
-                        case TORRADOR.Readers.FullPage.ReaderState.Shutdown:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_TERMINATED:
                             SendReaderStatus(ReaderState.Shutdown);
                             break;
 
-                        case TORRADOR.Readers.FullPage.ReaderState.Enabled:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_ENABLED:
                             SendReaderStatus(ReaderState.Enabled);
                             break;
 
-                        case TORRADOR.Readers.FullPage.ReaderState.Disabled:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_DISABLED:
                             SendReaderStatus(ReaderState.Disabled);
                             break;
 
-                        case TORRADOR.Readers.FullPage.ReaderState.Asleep:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_ASLEEP:
                             SendReaderStatus(ReaderState.Asleep);
                             break;
 
-                        case TORRADOR.Readers.FullPage.ReaderState.ReadingData:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_READING:
                             SendReaderStatus(ReaderState.ReadingData);
                             break;
 
-                        case TORRADOR.Readers.FullPage.ReaderState.Error:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_ERRORED:
                             SendReaderStatus(ReaderState.Error);
                             break;
 
-                        case TORRADOR.Readers.FullPage.ReaderState.FatalError:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_FATAL_ERRORED:
                             SendReaderStatus(ReaderState.Error);
                             break;
 
-                        case TORRADOR.Readers.FullPage.ReaderState.Uninitialised:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_NOT_INITIALISED:
                             SendReaderStatus(ReaderState.Shutdown);
                             break;
 
-                        case TORRADOR.Readers.FullPage.ReaderState.Suspended:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_SUSPENDED:
                             SendReaderStatus(ReaderState.Suspended);
                             break;
                     }
                     break;
 
-                case EventCode.DocFound:
+                case EventCode.DOC_ON_WINDOW:
                     // Panels are notified in PanelManager enumeration order; the event reaches the
                     // interface only after all of them return.
                     foreach (var kvp in CoreManager.Instance.PanelManager)
@@ -649,7 +649,7 @@ namespace ReaderExpoCore.Source.Reader
                     }
                     break;
 
-                case EventCode.StartOfDocData:
+                case EventCode.START_OF_DOCUMENT_DATA:
                     {
                         // Scoped in braces so lCM stays local to this case.
                         var lCM = CoreManager.Instance;
@@ -670,35 +670,35 @@ namespace ReaderExpoCore.Source.Reader
                     }
                     break;
 
-                case EventCode.EndOfDocData:
+                case EventCode.END_OF_DOCUMENT_DATA:
                     foreach (var kvp in CoreManager.Instance.PanelManager)
                     {
                         kvp.Value.OnEndOfDocumentData();
                     }
                     break;
 
-                case EventCode.StartOfSwipeData:
+                case EventCode.START_OF_SWIPE_DATA:
                     foreach (var kvp in CoreManager.Instance.PanelManager)
                     {
                         kvp.Value.OnStartOfSwipeData();
                     }
                     break;
 
-                case EventCode.EndOfSwipeData:
+                case EventCode.END_OF_SWIPE_DATA:
                     foreach (var kvp in CoreManager.Instance.PanelManager)
                     {
                         kvp.Value.OnEndOfSwipeData();
                     }
                     break;
 
-                case EventCode.UhfComplete:
+                case EventCode.UHF_READ_COMPLETE:
                     foreach (var kvp in CoreManager.Instance.PanelManager)
                     {
                         kvp.Value.OnUHFComplete();
                     }
                     break;
 
-                case EventCode.RFIDComplete:
+                case EventCode.RFID_COMPLETE:
                     foreach (var kvp in CoreManager.Instance.PanelManager)
                     {
                         kvp.Value.OnUHFComplete();
@@ -740,7 +740,7 @@ namespace ReaderExpoCore.Source.Reader
             // scan for any errors we should intercept
             switch (aErrorCode)
             {
-                case ErrorCode.NoReader:
+                case ErrorCode.ERROR_READER_NOT_CONNECTED:
                     aErrorMessage = "No 3M Reader was detected, if one is attached to your system, please check it has been powered on.";
                     break;
             }
@@ -909,7 +909,7 @@ namespace ReaderExpoCore.Source.Reader
             ReaderSettings lSettings;
             var lErr = Reader.GetSettings(out lSettings);
 
-            if (lErr != ErrorCode.Success)
+            if (lErr != ErrorCode.NO_ERROR_OCCURRED)
                 return;
 
             // enable default features: send only data which is required (returns closest visual doc match index and progress %)
@@ -917,7 +917,7 @@ namespace ReaderExpoCore.Source.Reader
             lSettings.puDataToSend.special = 0;
             lSettings.puDataToSend.progress = 1;              // image progress data to be returned
             lSettings.puDataToSend.sendRear = 0;              // send front doc data
-            lSettings.puDataToSend.imageFormat = ImageFormats.ImageBGR;       // default image format is bgr
+            lSettings.puDataToSend.imageFormat = ImageFormats.RTE_BMP;       // default image format is bgr
 
             // update the reader
             Reader.UpdateSettings(lSettings);
@@ -936,7 +936,7 @@ namespace ReaderExpoCore.Source.Reader
             // get the settings from the reader
             var lErr = Reader.GetSettings(out prSavedSettings);
 
-            if (lErr != ErrorCode.Success)
+            if (lErr != ErrorCode.NO_ERROR_OCCURRED)
             {
                 ErrorManager.Instance.FireReaderError(lErr, "Error while retrieving settings");
             }
@@ -960,13 +960,13 @@ namespace ReaderExpoCore.Source.Reader
                 // check if this type of RFID data should be saved
                 switch (aDataType)
                 {
-                    case DataType.Contactless:
+                    case DataType.CD_SCDG1_FILE:
                         lBinaryData = (byte[])aData;
                         lTempFileName = "SCDG1";
 
                         break;
 
-                    case DataType.Contactless2:
+                    case DataType.CD_SCDG2_FILE:
                         lBinaryData = (byte[])aData;
                         lTempFileName = "SCDG2";
 
@@ -1007,7 +1007,7 @@ namespace ReaderExpoCore.Source.Reader
                     // check data type
                     switch (aDataType)
                     {
-                        case DataType.Codeline:
+                        case DataType.CD_CODELINE:
                             lTempFileName = "CODELINE";
                             // A payload that is not a string becomes null here.
                             lTempData = aData as string;
@@ -1050,61 +1050,61 @@ namespace ReaderExpoCore.Source.Reader
                 // check if this image type should be saved
                 switch (aDataType)
                 {
-                    case DataType.ImageIR:
+                    case DataType.CD_IMAGEIR:
                         lTempFileName = "IMAGEIR";
                         break;
 
-                    case DataType.ImageIRRear:
+                    case DataType.CD_IMAGEIRREAR:
                         lTempFileName = "IMAGEIRREAR";
                         break;
 
-                    case DataType.ImageVisible:
+                    case DataType.CD_IMAGEVIS:
                         lTempFileName = "IMAGEVIS";
                         break;
 
-                    case DataType.ImageVisibleRear:
+                    case DataType.CD_IMAGEVISREAR:
                         lTempFileName = "IMAGEVISREAR";
                         break;
 
-                    case DataType.ImageVisibleOVD1:
+                    case DataType.CD_IMAGEVIS_OVD1:
                         lTempFileName = "IMAGEVIS_OVD1";
                         break;
 
-                    case DataType.ImageVisibleOVD2:
+                    case DataType.CD_IMAGEVIS_OVD2:
                         lTempFileName = "IMAGEVIS_OVD2";
                         break;
 
-                    case DataType.ImagePhoto:
+                    case DataType.CD_IMAGEPHOTO:
                         lTempFileName = "IMAGEPHOTO";
                         break;
 
-                    case DataType.ImageUV:
+                    case DataType.CD_IMAGEUV:
                         lTempFileName = "IMAGEUV";
                         break;
 
-                    case DataType.ImageUVRear:
+                    case DataType.CD_IMAGEUVREAR:
                         lTempFileName = "IMAGEUVREAR";
                         break;
 
-                    case DataType.ImageCoaxVisible:
+                    case DataType.CD_IMAGECOAXVIS:
                         lTempFileName = "IMAGECOAXVIS";
                         break;
 
-                    case DataType.ImageCoaxIR:
+                    case DataType.CD_IMAGECOAXIR:
                         lTempFileName = "IMAGECOAXIR";
                         break;
 
-                    case DataType.ImageBarCode:
+                    case DataType.CD_IMAGEBARCODE:
                         lTempFileName = "IMAGEBARCODE";
                         break;
 
-                    case DataType.ImageBarCodeRear:
+                    case DataType.CD_IMAGEBARCODEREAR:
                         lTempFileName = "IMAGEBARCODEREAR";
                         break;
 
                     // Contactless2JpegImage is the only listed type whose data arrives as bytes
                     // rather than a Bitmap.
-                    case DataType.Contactless2JpegImage:
+                    case DataType.CD_SCDG2_PHOTO:
                         lTempFileName = "SCDG2_PHOTO";
                         break;
 
@@ -1123,7 +1123,7 @@ namespace ReaderExpoCore.Source.Reader
                     // This type carries raw JPEG bytes, so Utilities.ConvertBitmap turns it into a
                     // Bitmap first. The return skips the Bitmap cast below, which cannot cast a
                     // byte array.
-                    if (aDataType == DataType.Contactless2JpegImage)
+                    if (aDataType == DataType.CD_SCDG2_PHOTO)
                     {
                         SaveLastImage(lTempFileName, Utilities.ConvertBitmap(aData as byte[]));
                         return;
@@ -1136,7 +1136,7 @@ namespace ReaderExpoCore.Source.Reader
                 else
                 {
                     // SC2 Photo is a raw jpeg but we want a Bitmap
-                    if (aDataType == DataType.Contactless2JpegImage)
+                    if (aDataType == DataType.CD_SCDG2_PHOTO)
                     {
                         SaveIterativeImage(lTempFileName, Utilities.ConvertBitmap(aData as byte[]));
                         return;
@@ -1394,15 +1394,15 @@ namespace ReaderExpoCore.Source.Reader
                     {
                         // States in which the reader is not running, or is already suspended, are
                         // left alone.
-                        case TORRADOR.Readers.FullPage.ReaderState.Shutdown:
-                        case TORRADOR.Readers.FullPage.ReaderState.Error:
-                        case TORRADOR.Readers.FullPage.ReaderState.Uninitialised:
-                        case TORRADOR.Readers.FullPage.ReaderState.Suspended:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_TERMINATED:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_ERRORED:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_NOT_INITIALISED:
+                        case TORRADOR.Readers.FullPage.ReaderState.READER_SUSPENDED:
                             // do nothing
                             break;
                         default:
                             // suspend the reader so it's responsive when we come back
-                            Reader.SetState(TORRADOR.Readers.FullPage.ReaderState.Suspended, true);
+                            Reader.SetState(TORRADOR.Readers.FullPage.ReaderState.READER_SUSPENDED, true);
 
                             // Polls every 10 ms until the SDK reports a state different from the
                             // one captured. This holds this handler until the reader has reacted

@@ -13,6 +13,8 @@ using ReaderExpoCore.Source.Utils;
 
 namespace ReaderExpoCore.Source.Scheme
 {
+    using Reader = TORRADOR.Readers.FullPage.Reader;
+
     #region SCHEME MANAGER
     /// <summary>Allows hiding and showing of schemes.</summary>
     public sealed class SchemeManager

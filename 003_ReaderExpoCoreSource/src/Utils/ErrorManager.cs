@@ -52,36 +52,36 @@ namespace ReaderExpoCore.Source.Utils
 			// ShowCriticalErrorAndQuit, so adding a code there makes it fatal.
 			switch (aErrorCode)
 			{
-				case ErrorCode.CORE_ERROR_START:	//	= 1
+				case ErrorCode.UNKNOWN_ERROR_OCCURRED:	//	= 1
 					{
 						FireError(MessageLevel.SeriousError, aMessage, aErrorCode);
 					}
 					break;
 
 
-				case ErrorCode.MODULE_COULD_NOT_LOAD:	//	= 4
+				case ErrorCode.ERROR_LOADING_DLL:	//	= 17
 					{
 						FireError(MessageLevel.MinorError, aMessage, aErrorCode);
 					}
 					break;
 
 
-				case ErrorCode.COMMAND_NOT_SUPPORTED:				//	= 8
-				case ErrorCode.INVALID_PARAMETER:					//	= 9
-				case ErrorCode.INVALID_PARAMETER_LENGTH:			//	= 21
-				case ErrorCode.INVALID_PARAMETER_VALUE:				//	= 22
+				case ErrorCode.ERROR_FEATURE_NOT_SUPPORTED:		//	= 3
+				case ErrorCode.ERROR_PARAMETER_INVALID:			//	= 23
+				case ErrorCode.ERROR_INVALID_PARAMETER_LENGTH:	//	= 194
+				case ErrorCode.ERROR_PARAMETER_INCORRECT:			//	= 148
 					{
 						FireError(MessageLevel.SeriousError, aMessage, aErrorCode);
 					}
 					break;
 
 
-				case ErrorCode.DEVICE_MUST_BE_ON:					//	= 59
+				case ErrorCode.ERROR_DEVICE_SUSPENDED:				//	= 7
 					{
 						FireError(MessageLevel.Warning, aMessage, aErrorCode);
 					}
 					break;
-				case ErrorCode.DEVICE_WARNING:						//	= 58
+				case ErrorCode.ERROR_DEVICE_WARNING:				//	= 195
 					{
 						FireError(MessageLevel.Warning, aMessage, aErrorCode);
 					}

@@ -68,7 +68,7 @@ namespace ReaderExpoCore.Source.Utils
                     aInputBuffer[7] == 0x20)
                 {
                     byte[] lTargetFormatData = null;
-                    TORRADOR.Readers.Modules.Imaging.ConvertFormat(TORRADOR.Readers.FullPage.ImageFormats.JP2, aInputBuffer, out lTargetFormatData);
+                    TORRADOR.Readers.Modules.Imaging.ConvertFormat(TORRADOR.Readers.FullPage.ImageFormats.RTE_JPEG2000, aInputBuffer, out lTargetFormatData);
                     if (lTargetFormatData != null)
                     {
                         try
@@ -107,7 +107,7 @@ namespace ReaderExpoCore.Source.Utils
 
                 byte[] lTargetFormatData = null;
                 // An exception from this call is not caught and goes to the caller.
-                TORRADOR.Readers.Modules.Imaging.ConvertFormat(TORRADOR.Readers.FullPage.ImageFormats.JP2, aInputBuffer, out lTargetFormatData);
+                TORRADOR.Readers.Modules.Imaging.ConvertFormat(TORRADOR.Readers.FullPage.ImageFormats.RTE_JPEG2000, aInputBuffer, out lTargetFormatData);
                 if (lTargetFormatData != null)
                 {
                     try

@@ -1,0 +1,9 @@
+namespace TORRADOR.Readers.Modules
+{
+	public class Camera
+	{
+		public enum AmbientRemovalMethod
+		{
+		}
+	}
+}
