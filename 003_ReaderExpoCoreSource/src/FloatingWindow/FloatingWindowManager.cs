@@ -153,7 +153,11 @@ namespace ReaderExpoCore.Source.FloatingWindow
 
         public void DeactivateAllFloatingWindows()
         {
-
+            // DeactivateFloatingWindow changes prActiveWindows, so the loop runs over a copy.
+            foreach (int lUniqueID in prActiveWindows.ToArray())
+            {
+                DeactivateFloatingWindow(lUniqueID);
+            }
         }
 
         public FloatingWindow GetFloatingWindow(int aName)
