@@ -522,7 +522,9 @@ static int by_type(const void *a, const void *b)
     base_name(*(char *const *)a, base_a, sizeof base_a);
     base_name(*(char *const *)b, base_b, sizeof base_b);
     int ta = type_of(base_a), tb = type_of(base_b);
-    return ta != tb ? ta - tb : strcmp(*(char *const *)a, *(char *const *)b);
+    /* Within a type the shorter name first: CD_IMAGEVIS.png before CD_IMAGEVIS.2.png. */
+    int la = (int)strlen(*(char *const *)a), lb = (int)strlen(*(char *const *)b);
+    return ta != tb ? ta - tb : la != lb ? la - lb : strcmp(*(char *const *)a, *(char *const *)b);
 }
 
 static int read_document(void)
@@ -618,7 +620,10 @@ static void *worker(void *aUnused)
     standin_raise_event(EV_SETTINGS_INITIALISED);
     standin_raise_event(EV_PLUGINS_INITIALISED);
     if (nplugins > 0) standin_raise_event(EV_PLUGIN_LICENSE_NO);
-    set_state(RS_DISABLED);
+    pthread_mutex_lock(&lock);
+    int set_meanwhile = state != RS_NOT_INITIALISED;
+    pthread_mutex_unlock(&lock);
+    if (!set_meanwhile) set_state(RS_DISABLED);
     while (!quit) {
         usleep(50000);
         document_signature(now, sizeof now);

@@ -1,0 +1,246 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TORRADOR.Readers;
+using TORRADOR.Readers.FullPage;
+using Xunit;
+
+namespace ReaderSdk.Tests
+{
+    public class ReaderTests
+    {
+        private static readonly DataDelegate Ignore = (t, d) => { };
+
+        [Fact]
+        public void LifecycleInitialiseResetShutdown()
+        {
+            using (var lReader = new StandIn())
+            {
+                var lEvents = new List<EventCode>();
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, lReader.Initialise(Ignore, lEvents.Add));
+                Assert.True(Reader.IsInitialised());
+                Assert.Equal(new[] { EventCode.READER_STATE_CHANGED, EventCode.SETTINGS_INITIALISED, EventCode.PLUGINS_INITIALISED, EventCode.READER_STATE_CHANGED }, lEvents.ToArray());
+
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.Reset());
+                Assert.Equal(EventCode.RESET_LOADED, lEvents.Last());
+
+                Assert.Equal(ErrorCode.ERROR_ALREADY_INITIALISED, Reader.Initialise(Ignore, e => { }, (c, m) => { }, null, true, false));
+
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.Shutdown());
+                Assert.False(Reader.IsInitialised());
+                Assert.Equal(ErrorCode.ERROR_NOT_INITIALISED, Reader.Reset());
+            }
+        }
+
+        [Fact]
+        public void InitialiseReportsALibraryWhoseEnumsDoNotMatch()
+        {
+            using (var lReader = new StandIn())
+            {
+                // The stand-in then answers the older RTE8000 generation's error and data type counts.
+                System.Environment.SetEnvironmentVariable("TORRADOR_READER_API", "RTE8000");
+                Assert.Equal(ErrorCode.ERROR_MISMATCH_IN_AN_ENUM, Reader.Initialise(Ignore, e => { }, (c, m) => { }, null, true, false));
+            }
+        }
+
+        [Fact]
+        public void StateAndReadingOnRequest()
+        {
+            using (var lReader = new StandIn())
+            {
+                var lData = new List<DataType>();
+                lReader.Initialise((t, d) => lData.Add(t));
+                Reader.ClearDocumentCounter();
+                Assert.Equal(ReaderState.READER_DISABLED, Reader.GetState());
+                Assert.Equal(ErrorCode.ERROR_INVALID_STATE_CHANGE, Reader.SetState(ReaderState.READER_READING, false));
+                Assert.False(Reader.IsDocumentOnWindow());
+                Assert.Equal(ErrorCode.ERROR_TIMED_OUT, Reader.WaitForDocumentOnWindow(0));
+                Assert.Equal(ErrorCode.ERROR_NO_DOC_ON_WINDOW, Reader.ForceRead());
+                Assert.Equal(ErrorCode.ERROR_NO_DOC_ON_WINDOW, Reader.ReadDocument());
+
+                lReader.Place("CD_CODELINE.txt", "FIRST");
+                Assert.True(Reader.IsDocumentOnWindow());
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.WaitForDocumentOnWindow(1));
+                Box lPosition = new Box();
+                Assert.Equal(ErrorCode.ERROR_FEATURE_NOT_SUPPORTED, Reader.GetDocumentPosition(ref lPosition));
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.ReadDocument());
+                Assert.Equal(new[] { DataType.CD_CODELINE }, lData.ToArray());
+                Assert.False(Reader.IsDocumentOnWindow());
+
+                lReader.Place("CD_CODELINE.txt", "SECOND");
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.ForceRead());
+                StandIn.Until(() => lData.Count == 2);
+                Assert.Equal(2, Reader.GetDocumentCount());
+                Reader.ClearDocumentCounter();
+                Assert.Equal(0, Reader.GetDocumentCount());
+                Assert.Equal(ReaderState.READER_DISABLED, Reader.GetState());
+
+                lReader.Place("CD_CODELINE.txt", "EJECTED");
+                Reader.EjectDocument();
+                Assert.False(Reader.IsDocumentOnWindow());
+                Reader.DocumentProcessingComplete();
+            }
+        }
+
+        [Fact]
+        public void SettingsRoundTripThroughTheReaderAndItsFiles()
+        {
+            using (var lReader = new StandIn())
+            {
+                lReader.Initialise(Ignore);
+                ReaderSettings lSettings;
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.GetSettings(out lSettings));
+                Assert.Equal(Path.Combine(lReader.Folder, "config"), lSettings.puCfgDir);
+                Assert.Equal(Path.Combine(lReader.Folder, "log"), lSettings.puLogDir);
+
+                lSettings.puDataToSend.send = DataSendSet.Flags.CODELINE;
+                lSettings.puSoundSettings.puFreqSignalRead = 440;
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.UpdateSettings(lSettings));
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.SaveSettings());
+                string lText = Path.Combine(lReader.Folder, "settings.txt");
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.WriteTextfileSettings(lSettings, ref lText));
+
+                var lSound = new SoundSettings();
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.LoadSignalSettings(ref lSound));
+                Assert.Equal(440, lSound.puFreqSignalRead);
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.InitialiseSignalSettings(ref lSound));
+                Assert.Equal(0, lSound.puFreqSignalRead);
+                lSound.puFreqSignalRead = 880;
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.SaveSignalSettings(ref lSound));
+
+                ReaderSettings lLoaded;
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.LoadSettings(out lLoaded));
+                Assert.Equal(880, lLoaded.puSoundSettings.puFreqSignalRead);
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.LoadSettingsFromIniFile(out lLoaded, lText));
+                Assert.Equal(440, lLoaded.puSoundSettings.puFreqSignalRead);
+                Assert.Equal(DataSendSet.Flags.CODELINE, lLoaded.puDataToSend.send);
+                Assert.Equal(lSettings.puCfgDir, lLoaded.puCfgDir);
+
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.SetRootIniFile(lText));
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.LoadSignalSettings(ref lSound));
+                Assert.Equal(440, lSound.puFreqSignalRead);
+                Assert.Equal(ErrorCode.ERROR_FILE_DOES_NOT_EXIST, TORRADOR.Readers.Modules.Reader.SetRootIniFile(lText + ".missing"));
+
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.ResetSettingsData());
+                Reader.GetSettings(out lSettings);
+                Assert.Equal(0, lSettings.puDataToSend.send);
+            }
+        }
+
+        [Fact]
+        public void PluginsAreListedOrderedAndEnabledButNeverLicensed()
+        {
+            using (var lReader = new StandIn())
+            {
+                Directory.CreateDirectory(Path.Combine(lReader.Folder, "plugins"));
+                File.WriteAllText(Path.Combine(lReader.Folder, "plugins", "Alpha.plugin"), "");
+                File.WriteAllText(Path.Combine(lReader.Folder, "plugins", "Beta.plugin"), "");
+                var lEvents = new List<EventCode>();
+                lReader.Initialise(Ignore, lEvents.Add);
+                Assert.Contains(EventCode.PLUGIN_LICENSE_NO, lEvents);
+
+                string lName = null;
+                Reader.GetPluginName(ref lName, 1);
+                Assert.Equal("Beta", lName);
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.SetPluginOrder("Beta", 0));
+                Reader.GetPluginName(ref lName, 0);
+                Assert.Equal("Beta", lName);
+                Reader.GetPluginName(ref lName, 2);
+                Assert.Equal("", lName);
+
+                bool lEnabled = true;
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.EnablePlugin("Alpha", false));
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.IsPluginEnabled("Alpha", ref lEnabled));
+                Assert.False(lEnabled);
+                Assert.Equal(ErrorCode.ERROR_PARAMETER_INVALID, Reader.EnablePlugin("Gamma", true));
+
+                var lAsked = new List<string>();
+                Reader.InitialiseSkipPlugin(n => { lAsked.Add(n); return true; });
+                lReader.Place("CD_CODELINE.txt", "X");
+                Reader.ReadDocument();
+                Assert.Equal(new[] { "Beta" }, lAsked);
+
+                PluginData lPluginData;
+                Assert.Equal(ErrorCode.ERROR_NO_LICENSE_FILE_LOADED, Reader.GetPluginData("Beta", 0, 0, out lPluginData));
+            }
+        }
+
+        [Fact]
+        public void ScannersListedForTheReaderCanBeSelected()
+        {
+            using (var lReader = new StandIn())
+            {
+                Directory.CreateDirectory(Path.Combine(lReader.Folder, "config"));
+                File.WriteAllText(Path.Combine(lReader.Folder, "config", "scanners.txt"), "1234\n5678\n");
+                lReader.Initialise(Ignore);
+
+                string[] lSerials = null;
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.GetConnectedScanners(ref lSerials));
+                Assert.Equal(new[] { "1234", "5678" }, lSerials);
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.SelectScanner("5678"));
+                int lSerial = 0;
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.GetCameraSerialNumber(ref lSerial));
+                Assert.Equal(5678, lSerial);
+                Assert.Equal(ErrorCode.ERROR_DEVICE_NOT_PRESENT, Reader.SelectScanner("9999"));
+            }
+        }
+
+        [Fact]
+        public void LoggingAndErrors()
+        {
+            using (var lReader = new StandIn())
+            {
+                lReader.Initialise(Ignore);
+                string lLog = Path.Combine(lReader.Folder, "sdk.log");
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.EnableLogging(true, 3, -1, lLog));
+                Reader.LogMessage(1, -1, "Here", "logged");
+                Reader.LogFormatted(2, -1, "There", "{0} {1}", "also", 2);
+                Reader.LogMessage(4, -1, "Here", "above the level");
+                Reader.EnableLogging(false, 3, -1, lLog);
+                Reader.LogMessage(1, -1, "Here", "after");
+                Assert.Equal(new[] { "Here logged", "There also 2" }, File.ReadAllLines(lLog).Select(l => l.Substring(24)));
+
+                Assert.Equal(ErrorCode.ERROR_NO_DOC_ON_WINDOW, Reader.ReadDocument());
+                ErrorCode lLast = ErrorCode.NO_ERROR_OCCURRED;
+                string lMessage = null;
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.GetLastError(ref lLast, ref lMessage));
+                Assert.Equal(ErrorCode.ERROR_NO_DOC_ON_WINDOW, lLast);
+                Assert.Equal("No doc on window", lMessage);
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.GetErrorMessage(ErrorCode.ERROR_RF_DG_NOT_PRESENT, ref lMessage));
+                Assert.Equal("Rf dg not present", lMessage);
+
+                var lHandled = new List<ErrorCode>();
+                TORRADOR.Readers.Modules.Reader.SetErrorHandler((c, m) => lHandled.Add(c), System.IntPtr.Zero);
+                TORRADOR.Readers.Modules.RF.GetChipId(true, null, System.IntPtr.Zero, 0, null);
+                TORRADOR.Readers.Modules.Reader.SetErrorHandler(null, System.IntPtr.Zero);
+                Assert.Equal(new[] { ErrorCode.ERROR_NOT_INITIALISED }, lHandled.ToArray());
+            }
+        }
+
+        [Fact]
+        public void ReaderInformation()
+        {
+            using (var lReader = new StandIn())
+            {
+                Directory.CreateDirectory(Path.Combine(lReader.Folder, "config"));
+                File.WriteAllText(Path.Combine(lReader.Folder, "config", "scanners.txt"), "4321\n");
+                Assert.Equal(lReader.Folder, TORRADOR.Readers.Modules.Reader.GetReaderDir());
+                Assert.Equal(Path.Combine(lReader.Folder, "config"), TORRADOR.Readers.Modules.Reader.GetConfigDir());
+                Assert.Equal(Path.Combine(lReader.Folder, "data"), TORRADOR.Readers.Modules.Reader.GetDataDir());
+                Assert.Equal(Path.Combine(lReader.Folder, "plugins"), TORRADOR.Readers.Modules.Reader.GetPluginDir());
+
+                string lText, lTime;
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.GetSerialNumber(lReader.Folder, out lText));
+                Assert.Equal("4321", lText);
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.GetLastCompile("TORRADORReaderLowLevelAPI", out lText, out lTime));
+                Assert.Matches(@"^\w{3} [ \d]\d \d{4}$", lText);
+                Assert.Matches(@"^\d\d:\d\d:\d\d$", lTime);
+                Assert.Equal(ErrorCode.ERROR_CANNOT_OBTAIN_VERSION, TORRADOR.Readers.Modules.Reader.GetFileVersion("TORRADORReaderLowLevelAPI", out lText));
+                Assert.Equal(ErrorCode.ERROR_CANNOT_OBTAIN_VERSION, TORRADOR.Readers.Modules.Reader.GetTORRADORReaderVersions(out lText));
+                Assert.Equal(ErrorCode.ERROR_CANNOT_OBTAIN_MODULE_INFO, TORRADOR.Readers.Modules.Reader.GetModuleInfo("TORRADORReaderLowLevelAPI", "Version", out lText));
+                Assert.Equal(1, TORRADOR.Readers.Modules.Reader.GetAPIVersion());
+                TORRADOR.Readers.Modules.Reader.GetHardwareConfig();
+            }
+        }
+    }
+}
