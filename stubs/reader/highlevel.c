@@ -611,10 +611,12 @@ static int read_document(void)
     return 0;
 }
 
-/* The reader comes up, then reads each document placed while it is enabled or asked to read. */
+/* The reader comes up, then reads each document placed while it is enabled or asked to read: once
+ * its files have not changed for a fifth of a second. */
 static void *worker(void *aUnused)
 {
     char last[16384] = "", now[16384];
+    int unchanged = 0;
     (void)aUnused;
     standin_raise_event(EV_READER_STATE_CHANGED);
     standin_raise_event(EV_SETTINGS_INITIALISED);
@@ -627,7 +629,8 @@ static void *worker(void *aUnused)
     while (!quit) {
         usleep(50000);
         document_signature(now, sizeof now);
-        if (now[0] && strcmp(now, last) == 0 && (state == RS_ENABLED || force_read)) {
+        unchanged = now[0] && strcmp(now, last) == 0 ? unchanged + 1 : 0;
+        if (unchanged >= 4 && (state == RS_ENABLED || force_read)) {
             force_read = 0;
             read_document();
             now[0] = 0;
@@ -694,6 +697,8 @@ int TORRADORReader_Shutdown(void)
     for (int i = 0; i < 40 && worker_running; i++) usleep(50000);
     pthread_mutex_lock(&lock);
     initialised = 0;
+    generation = GEN_FULLPAGE;
+    root_ini[0] = 0;
     state = RS_NOT_INITIALISED;
     data_cb = 0;
     event_cb = 0;

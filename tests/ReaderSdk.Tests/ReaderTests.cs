@@ -211,9 +211,9 @@ namespace ReaderSdk.Tests
 
                 var lHandled = new List<ErrorCode>();
                 TORRADOR.Readers.Modules.Reader.SetErrorHandler((c, m) => lHandled.Add(c), System.IntPtr.Zero);
-                TORRADOR.Readers.Modules.RF.GetChipId(true, null, System.IntPtr.Zero, 0, null);
+                TORRADOR.Readers.Modules.Reader.SetRootIniFile(Path.Combine(lReader.Folder, "missing.ini"));
                 TORRADOR.Readers.Modules.Reader.SetErrorHandler(null, System.IntPtr.Zero);
-                Assert.Equal(new[] { ErrorCode.ERROR_NOT_INITIALISED }, lHandled.ToArray());
+                Assert.Equal(new[] { ErrorCode.ERROR_FILE_DOES_NOT_EXIST }, lHandled.ToArray());
             }
         }
 

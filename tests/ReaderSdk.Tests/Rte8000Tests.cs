@@ -46,10 +46,11 @@ namespace ReaderSdk.Tests
                 Assert.Equal(RTE8000ErrorCode.NO_ERROR_OCCURRED, Initialise(lReader));
                 Assert.Equal(RTE8000ErrorCode.NO_ERROR_OCCURRED, HighLevelAPI.SetState(ReaderState.READER_ENABLED, false));
 
+                byte[] lImage = DataTests.Png(20);
                 lReader.Place("CD_CODELINE.txt", "P<UTO");
-                lReader.Place("CD_IMAGEVIS.png", DataTests.Png(20));
+                lReader.Place("CD_IMAGEVIS.png", lImage);
                 StandIn.Until(() => prEvents.Contains(EventCode.END_OF_DOCUMENT_DATA));
-                Assert.Equal(new[] { "CD_CODELINE 5", "CD_IMAGEVIS " + DataTests.Png(20).Length }, prData);
+                Assert.Equal(new[] { "CD_CODELINE 5", "CD_IMAGEVIS " + lImage.Length }, prData);
 
                 byte[] lBuffer = new byte[100];
                 int lLength = lBuffer.Length;
@@ -134,6 +135,10 @@ namespace ReaderSdk.Tests
                 Assert.Equal(RTE8000ErrorCode.NO_ERROR_OCCURRED, Signalling.LedEvent(Signalling.Signals.SIGNAL_READ));
                 Misc.LogSettingsSize(new RTE8000Settings());
                 Misc.ShutdownLogging();
+                Signalling.Shutdown();
+                RFID.Shutdown();
+                ImageProcessing.Shutdown();
+                Camera.Shutdown();
                 string lLogged = File.ReadAllText(lLog);
                 Assert.Contains("Signal led 0", lLogged);
                 Assert.Contains("RTE8000.Settings: 4423", lLogged);
