@@ -108,6 +108,35 @@ namespace ReaderExpo.Tests
         }
 
         [Fact]
+        public void RebuildKeepsTheSelectedPanelsAndPlacesNewOnesBelow()
+        {
+            try
+            {
+                prProgram.On(() =>
+                {
+                    Scheme lScheme = Schemes.GetScheme("Document");
+                    PanelDetails lGroup = lScheme.GetPanelDetailsByName("Document");
+                    var lParams = new ReaderExpoCore.Source.Feature.FeatureParams();
+
+                    lScheme.Rebuild(800, new Dictionary<string, List<EnumContainer>> { { "Document", new List<EnumContainer> { Panel(PanelType.Codeline) } } },
+                                    new List<string> { "TextDecoder" }, lParams, Keys.F5);
+                    Assert.Equal(new[] { "Codeline" }, lGroup.PanelIDs.Select(p => p.EnumValue));
+                    Assert.Equal(Keys.F5, lScheme.Hotkey);
+
+                    lScheme.Rebuild(800, new Dictionary<string, List<EnumContainer>> { { "Document", new List<EnumContainer> { Panel(PanelType.Codeline), Panel(PanelType.VisibleImage) } } },
+                                    new List<string>(), lParams, Keys.F1);
+                    int lCodelineHeight = prProgram.Core.PanelManager["Document"].GetPanel(Panel(PanelType.Codeline)).Height;
+                    Assert.Equal(new[] { "Codeline", "VisibleImage" }, lGroup.PanelIDs.Select(p => p.EnumValue));
+                    Assert.Equal(new Point(20, 20 + 20 + lCodelineHeight), lGroup.PanelPositions[1]);
+                });
+            }
+            finally
+            {
+                Revert();
+            }
+        }
+
+        [Fact]
         public void Version1_2SchemeFileIsUpgradedTo1_3WhenLoaded()
         {
             string lUser = Path.Combine(prProgram.Folder, "config", "UserSchemes.xml");
