@@ -95,7 +95,11 @@ namespace ReaderSdk.Tests
 
                 lSettings.puDataToSend.send = DataSendSet.Flags.CODELINE;
                 lSettings.puSoundSettings.puFreqSignalRead = 440;
+                lSettings.puUHFSettings.puCOMPort = 3;
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.UpdateSettings(lSettings));
+                ReaderSettings lUpdated;
+                Reader.GetSettings(out lUpdated);
+                Assert.Equal(3, lUpdated.puUHFSettings.puCOMPort);
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.SaveSettings());
                 string lText = Path.Combine(lReader.Folder, "settings.txt");
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.WriteTextfileSettings(lSettings, ref lText));

@@ -449,6 +449,7 @@ namespace TORRADOR.Readers.Interop
 			lDestSettings.puSoundSettings = aManagedSettings.puSoundSettings;
 			lDestSettings.puLoggingSettings = aManagedSettings.puLoggingSettings;
 			lDestSettings.puSwipeSettings = aManagedSettings.puSwipeSettings;
+			lDestSettings.puUHFSettings = aManagedSettings.puUHFSettings;
 
 			return lDestSettings;
 		}
