@@ -246,8 +246,6 @@ namespace RTE8000
 		[DllImport("TORRADORReaderHighLevelAPI", EntryPoint = "TORRADORReader_IsInitialised")]
 		public static extern byte IsInitialised();
 
-
-
 		/// <summary>
 		/// Returns the current state of the camera reader.
 		/// </summary>
