@@ -374,6 +374,13 @@ void standin_reset_settings(void)
     pthread_mutex_unlock(&lock);
 }
 
+/* The saved settings (the root INI file), else the defaults. */
+static void reload_settings(void)
+{
+    standin_reset_settings();
+    standin_read_ini(standin_root_ini(), current_settings());
+}
+
 static int progress_wanted(void)
 {
     int offset, size;
@@ -670,7 +677,7 @@ int TORRADORReader_Initialise(void *aData, void *aEvent, void *aError, void *aCe
     param = aParam;
     free(settings);
     settings = 0;
-    standin_read_ini(standin_root_ini(), current_settings());
+    reload_settings();
     int n = list_files(standin_dir("plugins"), &names);
     for (nplugins = 0; nplugins < n && nplugins < 64; nplugins++) {
         base_name(names[nplugins], plugins[nplugins].name, sizeof plugins[nplugins].name);
@@ -713,11 +720,8 @@ int TORRADORReader_Shutdown(void)
 int TORRADORReader_Reset(void)
 {
     if (!initialised) return standin_fail("ERROR_NOT_INITIALISED");
-    pthread_mutex_lock(&lock);
-    clear_items();
-    memset(current_settings(), 0, standin_settings_size());
-    pthread_mutex_unlock(&lock);
-    standin_read_ini(standin_root_ini(), current_settings());
+    TORRADORReader_ClearData();
+    reload_settings();
     standin_raise_event(EV_RESET_LOADED);
     return 0;
 }
@@ -925,8 +929,7 @@ int TORRADORReader_SaveSettings(void)
 
 int TORRADORReader_InitialiseSettings(void)
 {
-    memset(current_settings(), 0, standin_settings_size());
-    standin_read_ini(standin_root_ini(), current_settings());
+    reload_settings();
     return 0;
 }
 
