@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Globalization;
+using System.Resources;
 using System.Windows.Forms;
 using ReaderExpoCore.Source;
 using ReaderExpoCore.Source.FloatingPanel;
@@ -46,6 +48,7 @@ namespace ReaderExpo
         protected override void OnLoad(EventArgs aEventArgs)
         {
             base.OnLoad(aEventArgs);
+            Utilities.SetResourceManager(new ResourceManager("ReaderExpo.Labels", typeof(MainForm).Assembly), CultureInfo.CurrentUICulture);
             ErrorManager.Instance.ErrorEvent += e => ShowStatus(Message, e.ErrorMessage);
             CoreManager.CreateInstance(this, ContainerPanel, OnInterface, OnInit, prSettings.Get, prSettings.Set, OnSchemeInit);
         }
@@ -58,7 +61,7 @@ namespace ReaderExpo
 
         /// <summary>
         /// The reader is up and the core's managers exist: build the features, hand the settings to
-        /// the core, load the schemes, show the last one used (else the first) and enable the reader.
+        /// the core, load the schemes, show the last one used (else the first), then enable the reader.
         /// </summary>
         private void OnInit()
         {
@@ -80,10 +83,19 @@ namespace ReaderExpo
             {
                 prSettings.Set(ConfigSetting.LastUserScheme, lScheme);
             }
-            lCore.ReaderManager.ChangeReaderState(ReaderExpoCore.Source.Reader.ReaderState.Enabled);
+            BeginInvoke(new Action(EnableReader));
         }
 
-        /// <summary> A scheme's panel managers exist: give each the program's panels. </summary>
+        /// <summary>
+        /// Runs once the init callback has returned: the reader may raise its state change within
+        /// the call, and the core would take it for the end of its start-up again.
+        /// </summary>
+        private void EnableReader()
+        {
+            CoreManager.Instance.ReaderManager.ChangeReaderState(ReaderExpoCore.Source.Reader.ReaderState.Enabled);
+        }
+
+        /// <summary> A scheme's panel managers exist: give each the program's panels, and take the keys. </summary>
         private void OnSchemeInit(string aSchemeName)
         {
             foreach (FloatingPanelManager lManager in CoreManager.Instance.PanelManager.Values)
@@ -93,6 +105,9 @@ namespace ReaderExpo
                     lManager.AddPanel(lPanel);
                 }
             }
+            // Under Mono a control that the last scheme removed (its tabs) keeps the keys: the main
+            // window takes them back.
+            Focus();
         }
 
         private void OnInterface(InterfaceEventArgs aEventArgs)

@@ -10,7 +10,8 @@ namespace ReaderExpo
 {
     /// <summary>
     /// The ConfigSetting values the core reads and writes, kept plainly: read from the program's
-    /// configuration file (appSettings, by setting name) with defaults, changed by SetConfig.
+    /// configuration file (appSettings, by setting name) with defaults, changed by SetConfig and
+    /// written back.
     /// </summary>
     public class ProgramSettings
     {
@@ -37,9 +38,14 @@ namespace ReaderExpo
             return prValues[aSetting];
         }
 
+        /// <summary> Keeps the value, and writes it to the configuration file for the next start. </summary>
         public bool Set(ConfigSetting aSetting, object aValue)
         {
             prValues[aSetting] = aValue;
+            Configuration lConfig = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            lConfig.AppSettings.Settings.Remove(aSetting.ToString());
+            lConfig.AppSettings.Settings.Add(aSetting.ToString(), aValue.ToString());
+            lConfig.Save(ConfigurationSaveMode.Modified);
             return true;
         }
 

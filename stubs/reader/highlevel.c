@@ -618,12 +618,9 @@ static int read_document(void)
     return 0;
 }
 
-/* The reader comes up, then reads each document placed while it is enabled or asked to read: once
- * its files have not changed for a fifth of a second. */
-static void *worker(void *aUnused)
+/* The reader comes up: its first events, then Disabled unless a state was set meanwhile. */
+static void *start_up(void *aUnused)
 {
-    char last[16384] = "", now[16384];
-    int unchanged = 0;
     (void)aUnused;
     standin_raise_event(EV_READER_STATE_CHANGED);
     standin_raise_event(EV_SETTINGS_INITIALISED);
@@ -633,13 +630,41 @@ static void *worker(void *aUnused)
     int set_meanwhile = state != RS_NOT_INITIALISED;
     pthread_mutex_unlock(&lock);
     if (!set_meanwhile) set_state(RS_DISABLED);
+    return 0;
+}
+
+static void *read_placed(void *aUnused)
+{
+    (void)aUnused;
+    read_document();
+    return 0;
+}
+
+/* A runtime takes a thread that calls into it for one of its own, and Mono waits at exit for those
+ * it cannot stop: the worker, which lives as long as the reader, calls back only through a thread
+ * that ends with the work. */
+static void apart(void *(*aWork)(void *))
+{
+    pthread_t thread;
+    pthread_create(&thread, 0, aWork, 0);
+    pthread_join(thread, 0);
+}
+
+/* The reader comes up, then reads each document placed while it is enabled or asked to read: once
+ * its files have not changed for a fifth of a second. */
+static void *worker(void *aUnused)
+{
+    char last[16384] = "", now[16384];
+    int unchanged = 0;
+    (void)aUnused;
+    apart(start_up);
     while (!quit) {
         usleep(50000);
         document_signature(now, sizeof now);
         unchanged = now[0] && strcmp(now, last) == 0 ? unchanged + 1 : 0;
         if (unchanged >= 4 && (state == RS_ENABLED || force_read)) {
             force_read = 0;
-            read_document();
+            apart(read_placed);
             now[0] = 0;
         }
         strcpy(last, now);

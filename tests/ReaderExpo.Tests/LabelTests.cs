@@ -1,5 +1,3 @@
-using System.Globalization;
-using System.Resources;
 using ReaderExpoCore.Source.Utils;
 using Xunit;
 
@@ -8,28 +6,20 @@ namespace ReaderExpo.Tests
     [Collection("Program")]
     public class LabelTests
     {
-        private class Labels : ResourceManager
+        private enum Unlabelled
         {
-            public override string GetString(string aName, CultureInfo aCulture)
-            {
-                return aName == "CodelinePanel" ? "Codeline panel" : null;
-            }
+            [LocalisedStringRef("NotAmongTheLabels")]
+            Plain
         }
 
+        public LabelTests(ProgramFixture aProgram) { }
+
         [Fact]
-        public void EnumLabelsComeFromTheResourceManagerElseFromTheMemberName()
+        public void EnumLabelsComeFromTheProgramsLabelsElseFromTheMemberName()
         {
-            Assert.Equal("Codeline", new EnumContainer(typeof(PanelType), PanelType.Codeline).ToString());
-            Utilities.SetResourceManager(new Labels(), CultureInfo.InvariantCulture);
-            try
-            {
-                Assert.Equal("Codeline panel", new EnumContainer(typeof(PanelType), PanelType.Codeline).ToString());
-                Assert.Equal("VisibleImage", new EnumContainer(typeof(PanelType), PanelType.VisibleImage).ToString());
-            }
-            finally
-            {
-                Utilities.SetResourceManager(null, null);
-            }
+            Assert.Equal("Visible image", new EnumContainer(typeof(PanelType), PanelType.VisibleImage).ToString());
+            Assert.Equal("Visible image", new EnumContainer(typeof(FeatureType), FeatureType.VisibleImage).ToString());
+            Assert.Equal("Plain", new EnumContainer(typeof(Unlabelled), Unlabelled.Plain).ToString());
         }
     }
 }

@@ -71,6 +71,15 @@ namespace ReaderExpo.Tests
             Until(() => On(() => Form.ReaderEvent.Text == "READER_STATE_CHANGED" && Form.ReaderStatus.Text == "Reader: Enabled"));
         }
 
+        /// <summary> Presses a key on a window, once it is shown, as the user does: through the X server (xdotool). </summary>
+        public static void Press(string aKey, string aWindow = "^ReaderExpo$")
+        {
+            using (var lXdotool = System.Diagnostics.Process.Start("xdotool", "search --sync --name \"" + aWindow + "\" windowfocus --sync key " + aKey))
+            {
+                lXdotool.WaitForExit();
+            }
+        }
+
         public static string Sample(string aName)
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleDocument", aName);

@@ -56,6 +56,8 @@ namespace ReaderExpo.Tests
 
                 // The index moves on once per panel manager at the start of the document's data.
                 Assert.Equal(5, prProgram.On(() => prProgram.Form.Settings.Get(ConfigSetting.LastSaveImagesIndex)));
+                var lConfig = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
+                Assert.Equal("5", lConfig.AppSettings.Settings["LastSaveImagesIndex"].Value); // where the next start reads it
                 Assert.Equal(new[] { "005-CODELINE.TXT", "005-IMAGEVIS.PNG" }, Directory.GetFiles(lFolder).Select(Path.GetFileName).OrderBy(n => n));
                 Assert.Equal("P<UTOCODELINE", File.ReadAllText(Path.Combine(lFolder, "005-CODELINE.TXT")));
                 Assert.Equal(ImageFormat.Png, Image.FromFile(Path.Combine(lFolder, "005-IMAGEVIS.PNG")).RawFormat);

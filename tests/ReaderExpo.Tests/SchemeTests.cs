@@ -41,9 +41,11 @@ namespace ReaderExpo.Tests
                 {
                     Schemes.AddScheme(new Scheme("Tabs", "", new List<PanelDetails> { Group("Front", PanelType.Codeline, new Point(30, 40)), Group("Image", PanelType.VisibleImage, new Point(50, 60)) },
                                                  Keys.F2, new List<EnumContainer>(), new List<string> { "TextDecoder" }, true));
-                    prProgram.Core.KeyDownEventHandler(prProgram.Form, new KeyEventArgs(Keys.F2));
-
-                    Assert.Equal("Tabs", Schemes.ActiveSchemeName);
+                });
+                ProgramFixture.Press("F2");
+                ProgramFixture.Until(() => prProgram.On(() => Schemes.ActiveSchemeName) == "Tabs");
+                prProgram.On(() =>
+                {
                     var lTabs = prProgram.Form.ContainerPanel.Controls.OfType<TabControl>().Single();
                     Assert.Equal(new[] { "Front", "Image" }, lTabs.TabPages.Cast<TabPage>().Select(p => p.Text));
                     FloatingPanel lImage = prProgram.Core.PanelManager["Image"].GetPanel(Panel(PanelType.VisibleImage));
@@ -57,6 +59,12 @@ namespace ReaderExpo.Tests
                     Schemes.UpdatePanelPositions();
                     Assert.Equal(new Point(70, 60), Schemes.GetScheme("Tabs").GetPanelDetailsByName("Image").PanelPositions[0]);
                 });
+
+                // The tabs, which held the keys, are gone with the one-group scheme: the main window takes them back.
+                ProgramFixture.Press("F1");
+                ProgramFixture.Until(() => prProgram.On(() => Schemes.ActiveSchemeName) == "Document");
+                ProgramFixture.Press("F2");
+                ProgramFixture.Until(() => prProgram.On(() => Schemes.ActiveSchemeName) == "Tabs");
             }
             finally
             {

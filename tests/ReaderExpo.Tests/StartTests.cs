@@ -35,6 +35,7 @@ namespace ReaderExpo.Tests
                 Assert.Equal(new[] { "Codeline", "VisibleImage" }, lPanels.ActivePanels.Select(p => p.EnumValue));
                 Assert.True(lPanels.GetPanel(lPanels.ActivePanels[0]).Visible);
                 Assert.Equal("Reader: Enabled", prProgram.Form.ReaderStatus.Text);
+                Assert.Equal(2, prProgram.Form.ContainerPanel.Controls.OfType<FloatingPanel>().Count());
             });
             Assert.True(File.Exists(Path.Combine(prProgram.Folder, "config", "UserSchemes.xml")));
         }

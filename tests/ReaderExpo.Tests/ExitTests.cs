@@ -1,0 +1,58 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+using ReaderExpoCore.Source.Utils;
+using Xunit;
+
+namespace ReaderExpo.Tests
+{
+    /// <summary> The program in a process of its own, which a serious error ends. </summary>
+    public class ExitTests
+    {
+        /// <summary> That process: the program as it starts, with a serious error once the reader is enabled. </summary>
+        public static void Main()
+        {
+            MainForm lForm = new MainForm();
+            Timer lTimer = new Timer();
+            lTimer.Tick += delegate
+            {
+                if (lForm.ReaderStatus.Text == "Reader: Enabled")
+                {
+                    lTimer.Stop();
+                    ErrorManager.Instance.FireError(MessageLevel.SeriousError, "A serious error", null);
+                }
+            };
+            lTimer.Start();
+            Application.Run(lForm);
+        }
+
+        [Fact]
+        public void SeriousErrorEndsTheProgramOnceConfirmed()
+        {
+            string lFolder = Path.Combine(Path.GetTempPath(), "reader-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(lFolder, "config"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "reader", "config", "DefaultSchemes.xml"),
+                      Path.Combine(lFolder, "config", "DefaultSchemes.xml"));
+            ProcessStartInfo lStart = new ProcessStartInfo("mono", "ReaderExpo.Tests.exe");
+            lStart.UseShellExecute = false;
+            lStart.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            lStart.EnvironmentVariables["TORRADOR_READER_DIR"] = lFolder;
+            try
+            {
+                using (Process lProgram = Process.Start(lStart))
+                {
+                    ProgramFixture.Press("Return", "Critical Error");
+                    bool lEnded = lProgram.WaitForExit(20000);
+                    if (!lEnded) lProgram.Kill();
+                    Assert.True(lEnded);
+                    Assert.Equal(1, lProgram.ExitCode);
+                }
+            }
+            finally
+            {
+                Directory.Delete(lFolder, true);
+            }
+        }
+    }
+}
