@@ -42,6 +42,10 @@ namespace SdkExample
                 e => { if (e == EventCode.END_OF_DOCUMENT_DATA) lRead.Set(); },
                 (c, m) => Console.WriteLine("FullPage error: {0} {1}", c, m), null, true, false);
             Console.WriteLine("FullPage Initialise: " + lResult);
+            ReaderSettings lSettings;
+            Reader.GetSettings(out lSettings);
+            lSettings.puDataToSend.send = TORRADOR.Readers.FullPage.DataSendSet.Flags.CODELINE | TORRADOR.Readers.FullPage.DataSendSet.Flags.VISIBLEIMAGE;
+            Console.WriteLine("FullPage UpdateSettings (send the codeline and the visible image): " + Reader.UpdateSettings(lSettings));
             Console.WriteLine("FullPage SetState: " + Reader.SetState(TORRADOR.Readers.FullPage.ReaderState.READER_ENABLED, false));
             Console.WriteLine(lRead.WaitOne(10000) ? "FullPage read the document" : "FullPage: no document was read");
 
@@ -65,6 +69,11 @@ namespace SdkExample
                 (p, e) => { if (e == EventCode.END_OF_DOCUMENT_DATA) lRead.Set(); },
                 (c, m) => Console.WriteLine("RTE8000 error: {0} {1}", c, m), null, 1, 0, 0);
             Console.WriteLine("RTE8000 Initialise: " + lResult);
+            var lSettings = new RTE8000Settings();
+            int lSize = Marshal.SizeOf(lSettings);
+            HighLevelAPI.GetSettings(ref lSettings, ref lSize);
+            lSettings.puDataToSend.send = RTE8000.DataSendSet.Flags.CODELINE | RTE8000.DataSendSet.Flags.VISIBLEIMAGE;
+            Console.WriteLine("RTE8000 UpdateSettings (send the codeline and the visible image): " + HighLevelAPI.UpdateSettings(ref lSettings));
             Console.WriteLine("RTE8000 SetState: " + HighLevelAPI.SetState(TORRADOR.Readers.FullPage.ReaderState.READER_ENABLED, false));
             Console.WriteLine(lRead.WaitOne(10000) ? "RTE8000 read the document" : "RTE8000: no document was read");
 

@@ -10,6 +10,7 @@
 #define _GNU_SOURCE
 #include <ctype.h>
 #include <dirent.h>
+#include <dlfcn.h>
 #include <pthread.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -63,6 +64,7 @@ static const char *const auth_types[] = {
 static const char *const auth_results[] = {
     "FAILS", "SUCCESS", "RESULTS", "DOCUMENT_ID", "DOCUMENT_NAME", "CONFIDENCE", "CONFIDENCE_THRESHOLD", 0
 };
+static const char *const warning_codes[] = { "UNKNOWN_WARNING_OCCURRED", "WARNING_CR5400_ARM_TIMEOUT", 0 };
 static const char *const cert_types[] = {
     "CT_INVALID", "CT_DOC_SIGNER_CERT", "CT_COUNTRY_SIGNER_CERT", "CT_CERTIFICATE_REVOCATION_LIST", "CT_CVCA_CERT",
     "CT_DV_CERT", "CT_IS_CERT", "CT_IS_PRIVATE_KEY", 0
@@ -77,6 +79,7 @@ static volatile int quit, worker_running;
 static hl_data_cb data_cb;
 static hl_event_cb event_cb;
 static error_cb err_cb, warning_cb;
+error_cb standin_warning_handler;
 static void *cert_cb;
 static sign_cb sign_request_cb;
 static password_cb rf_password_cb;
@@ -159,8 +162,10 @@ const char *standin_dir(const char *aWhich)
     if (i < 0 || !reader || !*reader) return 0;
     if (i == 0) snprintf(dirs[i], sizeof dirs[i], "%s", reader);
     else if (i == 1) {
-        ssize_t n = readlink("/proc/self/exe", dirs[i], sizeof dirs[i] - 1);
-        dirs[i][n > 0 ? n : 0] = 0;
+        /* The folder the stand-in's libraries were loaded from, beside the program's assemblies. */
+        Dl_info info;
+        dladdr((void *)standin_dir, &info);
+        snprintf(dirs[i], sizeof dirs[i], "%s", info.dli_fname);
         char *slash = strrchr(dirs[i], '/');
         if (slash) *slash = 0;
     }
@@ -388,6 +393,28 @@ static int progress_wanted(void)
     return current_settings()[offset + (generation == GEN_RTE8000 ? 1593 : 1597)] != 0;
 }
 
+/* Whether the settings' data to send (DataSendSet.Flags in send, for rear images in sendRear, which
+ * only FullPage has) ask for an item of this type; a type that no flag governs is always sent. */
+static int send_wanted(const char *aName)
+{
+    static const struct { const char *prefix; int flags; } governed[] = {
+        { "CD_CODELINE", 0x1 }, { "CD_CHECKSUMEXTENDED", 0x200000 }, { "CD_CHECKSUM", 0x80 },
+        { "CD_IMAGEIR", 0x4 }, { "CD_IMAGEVIS_OVD1", 0x8000 }, { "CD_IMAGEVIS_OVD2", 0x10000 },
+        { "CD_IMAGEVIS", 0x2 }, { "CD_IMAGEPHOTO", 0x20 }, { "CD_IMAGEUV", 0x8 }, { "CD_IMAGECOAXVIS", 0x10 },
+        { "CD_IMAGECOAXIR", 0x200 }, { "CD_IMAGEBARCODE", 0x100 | 0x40000 }, { "CD_SECURITYCHECK", 0x800 },
+        { "CD_SC", 0x2000 }, { "CD_SWIPE_", 0x80000 }, { "CD_AAMVA_", 0x100000 }, { "CD_QAINFO", 0x400 },
+        { "CD_UHF_", 0x400000 }, { 0, 0 }
+    };
+    int offset, size, send;
+    size_t len = strlen(aName);
+    int rear = generation == GEN_FULLPAGE && len > 4 && strcmp(aName + len - 4, "REAR") == 0;
+    standin_settings_section("puDataToSend", &offset, &size);
+    memcpy(&send, current_settings() + offset + (rear ? 8 : 0), sizeof send);
+    for (int i = 0; governed[i].prefix; i++)
+        if (strncmp(aName, governed[i].prefix, strlen(governed[i].prefix)) == 0) return (send & governed[i].flags) != 0;
+    return 1;
+}
+
 /* ---------------------------------------------------------------- logging */
 
 void standin_set_logging(int aEnabled, int aLevel, int aMask, const char *aFileName)
@@ -483,7 +510,8 @@ static void relocate(const char *aName, unsigned char *aData, int aLen)
 }
 
 /* Callback requests a document can hold: the certificate, signature and password callbacks are
- * called, authentication snippets and results go to the authentication callbacks. An RF_PASSWORD
+ * called, authentication snippets and results go to the authentication callbacks, warnings (the
+ * file's text their message) to the warning callback and the low level warning handler. An RF_PASSWORD
  * file holds the chip's card access number: unless the password callback accepts and gives that
  * number, this returns 0 and the document's chip is not read. */
 static int request(const char *aName, unsigned char *aData, int aLen)
@@ -513,6 +541,11 @@ static int request(const char *aName, unsigned char *aData, int aLen)
         if (FLAG(sign_request_cb(param, aData, aLen, 0, 0, index_of(cert_types, 8, aName + 5), signature, &len)))
             standin_log(3, -1, "SignRequest", "signature received");
         free(signature);
+    }
+    else if (strncmp(aName, "WARNING_", 8) == 0 && index_of(warning_codes, 2, aName + 8) >= 0) {
+        int code = index_of(warning_codes, 2, aName + 8);
+        if (warning_cb) warning_cb(code, (char *)aData);
+        if (standin_warning_handler) standin_warning_handler(code, (char *)aData);
     }
     else if (strcmp(aName, "RF_PASSWORD") == 0 && rf_password_cb) {
         char passwords[330] = { 0 };
@@ -566,7 +599,7 @@ static int read_document(void)
     int chip = 1, rf = 0, uhf = 0, data_items = 0, done = 0;
     for (int i = 0; i < n; i++) {
         base_name(names[i], base, sizeof base);
-        data_items += type_of(base) >= 0;
+        data_items += type_of(base) >= 0 && send_wanted(base);
     }
     for (int pass = 0; pass < 2; pass++)
         for (int i = 0; i < n; i++) {
@@ -574,7 +607,7 @@ static int read_document(void)
             int len, type;
             base_name(names[i], base, sizeof base);
             type = type_of(base);
-            if ((type < 0) == (pass == 1)) continue;
+            if ((type < 0) == (pass == 1) || (pass == 1 && !send_wanted(base))) continue;
             snprintf(path, sizeof path, "%s/%s", dir, names[i]);
             if (!read_file(path, &data, &len)) {
                 if (err_cb) err_cb(standin_error("ERROR_READING_FILE"), names[i]);
@@ -782,16 +815,33 @@ int TORRADORReader_IsDocumentOnWindow(void) { return standin_document_present();
 int TORRADORReader_WaitForDocumentOnWindow(int aTimeout)
 {
     for (long waited = 0; !standin_document_present(); waited += 50) {
-        if (aTimeout >= 0 && waited >= aTimeout * 1000L) return standin_fail("ERROR_TIMED_OUT");
+        if (aTimeout >= 0 && waited >= aTimeout) return standin_fail("ERROR_TIMED_OUT");
         usleep(50000);
     }
     return 0;
 }
 
+/* The document's box is its visible image: at the window's corner, the image's size (PNG or BMP). */
 int TORRADORReader_GetDocumentPosition(void *aBox)
 {
-    (void)aBox;
-    return standin_fail(standin_document_present() ? "ERROR_FEATURE_NOT_SUPPORTED" : "ERROR_NO_DOC_ON_WINDOW");
+    struct { int left, top, wdt, hgt; float ave; } box = { 0, 0, 0, 0, 0 };
+    unsigned char *data;
+    int len;
+    if (!standin_document_present()) return standin_fail("ERROR_NO_DOC_ON_WINDOW");
+    if (!standin_document_item("CD_IMAGEVIS", &data, &len)) return standin_fail("ERROR_FEATURE_NOT_SUPPORTED");
+    if (len >= 24 && memcmp(data + 1, "PNG", 3) == 0) {
+        box.wdt = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+        box.hgt = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+    }
+    else if (len >= 26 && memcmp(data, "BM", 2) == 0) {
+        memcpy(&box.wdt, data + 18, sizeof box.wdt);
+        memcpy(&box.hgt, data + 22, sizeof box.hgt);
+        box.hgt = abs(box.hgt);
+    }
+    free(data);
+    if (box.wdt <= 0) return standin_fail("ERROR_IMAGE_WRONG_FORMAT");
+    memcpy(aBox, &box, sizeof box);
+    return 0;
 }
 
 int TORRADORReader_RFAbort(void)
@@ -845,13 +895,15 @@ static struct plugin *find_plugin(const char *aName)
     return 0;
 }
 
-/* Plugins are not licensed: they decode nothing, so there is no plugin data. */
+/* Plugins are not licensed: they decode nothing, so there is no plugin data (RTE8000 has no licence
+ * error code: its plugin error). */
 int TORRADORReader_GetPluginData(const char *aPluginName, int aFeatureNum, int aPartNum, void **aData)
 {
     (void)aFeatureNum;
     (void)aPartNum;
     *aData = 0;
-    return standin_fail(find_plugin(aPluginName) ? "ERROR_NO_LICENSE_FILE_LOADED" : "ERROR_PARAMETER_INVALID");
+    if (!find_plugin(aPluginName)) return standin_fail("ERROR_PARAMETER_INVALID");
+    return standin_fail(generation == GEN_RTE8000 ? "ERROR_PLUGIN_ERROR" : "ERROR_NO_LICENSE_FILE_LOADED");
 }
 
 int TORRADORReader_EnablePlugin(const char *aPluginName, int aEnabled)

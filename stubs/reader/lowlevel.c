@@ -15,7 +15,7 @@
 #define FLAG(x) (((x) & 0xff) != 0)
 
 static int image_processing, signals, camera, rf, rf_suspended, chip_open, uhf;
-static error_cb error_handler, warning_handler;
+static error_cb error_handler;
 static void *rf_certificate_cb, *rf_sign_cb;
 static const unsigned char hardware_config[1];
 
@@ -56,7 +56,7 @@ int TORRADORReader_SetErrorHandler(void *aCallback, intptr_t aParam)
 int TORRADORReader_SetWarningHandler(void *aCallback, intptr_t aParam)
 {
     (void)aParam;
-    warning_handler = (error_cb)aCallback;
+    standin_warning_handler = (error_cb)aCallback;
     return 0;
 }
 
@@ -87,16 +87,18 @@ const char *TORRADORReader_GetConfigDir(void) { return standin_dir("config"); }
 const char *TORRADORReader_GetPluginDir(void) { return standin_dir("plugins"); }
 const char *TORRADORReader_GetDataDir(void) { return standin_dir("data"); }
 
+/* The stand-in's own modules have its own version; no other module is known. */
 int TORRADORReader_GetFileVersion(const char *aModule, char *aVersion, int *aLen)
 {
-    (void)aModule; (void)aVersion; (void)aLen;
+    if (aModule && (strcmp(aModule, "TORRADORReaderHighLevelAPI") == 0 || strcmp(aModule, "TORRADORReaderLowLevelAPI") == 0))
+        return standin_put_string(STANDIN_VERSION, aVersion, aLen);
     return fail("ERROR_CANNOT_OBTAIN_VERSION");
 }
 
 int TORRADORReader_GetTORRADORReaderVersions(char *aVersions, int *aLen)
 {
-    (void)aVersions; (void)aLen;
-    return fail("ERROR_CANNOT_OBTAIN_VERSION");
+    return standin_put_string("TORRADORReaderHighLevelAPI " STANDIN_VERSION ";TORRADORReaderLowLevelAPI " STANDIN_VERSION,
+                              aVersions, aLen);
 }
 
 int TORRADORReader_GetSerialNumber(const char *aReaderDir, char *aSerial, int *aLen)

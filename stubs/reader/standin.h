@@ -16,6 +16,7 @@
 #include <stdint.h>
 
 #define STANDIN_API_VERSION 1
+#define STANDIN_VERSION "1.0.0.0"
 
 enum { GEN_FULLPAGE, GEN_RTE8000 };
 
@@ -41,6 +42,7 @@ typedef void (*ll_data_cb)(intptr_t aParam, int aSequenceNum, int aFormat, int a
 typedef void (*ll_event_cb)(intptr_t aParam, int aEvent);
 typedef void (*error_cb)(int aErrorCode, const char *aMessage);
 
+extern error_cb standin_warning_handler;               /* the low level warning handler */
 extern const char *const standin_fp_data_types[96];
 extern const char *const standin_rte_data_types[74];
 extern const char *const standin_fp_errors[192];

@@ -77,6 +77,8 @@ namespace ReaderExpo.Tests
             {
                 lBitmap.Save(lPhoto, ImageFormat.Jpeg);
             }
+            // As a contactless feature would, ask the reader for the chip's data.
+            prProgram.On(() => { Manager.EnqueueSettingsChangeRequest((ref ReaderSettings s) => s.puDataToSend.send |= DataSendSet.Flags.SMARTCARD); Manager.CommitSettingChanges(); });
             try
             {
                 prProgram.Read("CD_CODELINE.txt", "FIRST", "CD_SCDG1_FILE.bin", "DG1");
@@ -91,6 +93,7 @@ namespace ReaderExpo.Tests
             }
             finally
             {
+                prProgram.On(() => { Manager.EnqueueSettingsChangeRequest((ref ReaderSettings s) => s.puDataToSend.send &= ~DataSendSet.Flags.SMARTCARD); Manager.CommitSettingChanges(); });
                 SaveNothing();
             }
         }
@@ -181,6 +184,7 @@ namespace ReaderExpo.Tests
             Assert.Equal(DataSendSet.Flags.DOCMARKERS, lSettings.puDataToSend.send);
             Assert.Equal(0, lSettings.puDataToSend.sendRear);
             Assert.Equal(ImageFormats.RTE_BMP, lSettings.puDataToSend.imageFormat);
+            prProgram.On(() => prProgram.Core.SchemeManager.ShowScheme("Document")); // its features ask for their data again
         }
 
         [Fact]

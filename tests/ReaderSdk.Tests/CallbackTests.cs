@@ -11,7 +11,7 @@ namespace ReaderSdk.Tests
     public class CallbackTests
     {
         [Fact]
-        public void CertificateSignRequestAndAuthenticationCallbacksCarryTheirBuffers()
+        public void CertificateSignRequestAuthenticationAndWarningCallbacksCarryTheirBuffers()
         {
             using (var lReader = new StandIn())
             {
@@ -28,6 +28,9 @@ namespace ReaderSdk.Tests
                     aSignature = new byte[] { 1 };
                     return true;
                 });
+                var lWarnings = new List<string>();
+                Reader.SetWarningCallback((c, m) => lWarnings.Add("callback " + c + " " + m));
+                TORRADOR.Readers.Modules.Reader.SetWarningHandler((c, m) => lWarnings.Add("handler " + c + " " + m), System.IntPtr.Zero);
                 var lImages = new List<string>();
                 Authentication.SetCallbacks((t, s1, th1, s2, th2) => lImages.Add(t + " " + s1.Width), (r, text) => lImages.Add(r + " " + text));
 
@@ -35,6 +38,7 @@ namespace ReaderSdk.Tests
                 lReader.Place("SIGN_CT_IS_CERT.bin", "challenge");
                 lReader.Place("AUTH_PATTERN1.png", DataTests.Png(12));
                 lReader.Place("AUTH_RESULT_SUCCESS.txt", "0.97");
+                lReader.Place("WARNING_WARNING_CR5400_ARM_TIMEOUT.txt", "arm timed out");
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.ReadDocument());
 
                 Assert.Equal(new[] { "challenge CT_IS_CERT", "issuer CT_DOC_SIGNER_CERT" }, lAsked.OrderBy(s => s));
@@ -43,7 +47,9 @@ namespace ReaderSdk.Tests
                 Assert.Equal(new byte[] { 0x30, 0x82 }, lCertificate);
                 Assert.Equal(new[] { "AUTH_PATTERN1 12", "AUTH_RESULT_SUCCESS 0.97" }, lImages.OrderBy(s => s));
                 Assert.Equal(ErrorCode.ERROR_NOT_STARTED, Reader.RFAbort());
+                Assert.Equal(new[] { "callback WARNING_CR5400_ARM_TIMEOUT arm timed out", "handler WARNING_CR5400_ARM_TIMEOUT arm timed out" }, lWarnings);
                 Authentication.SetCallbacks(null, null);
+                TORRADOR.Readers.Modules.Reader.SetWarningHandler(null, System.IntPtr.Zero);
             }
         }
 

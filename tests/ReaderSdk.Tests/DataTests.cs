@@ -95,6 +95,30 @@ namespace ReaderSdk.Tests
         }
 
         [Fact]
+        public void OnlyTheItemsTheDataToSendAsksForAreHandedOver()
+        {
+            using (var lReader = new StandIn())
+            {
+                var lData = new List<DataType>();
+                lReader.Initialise((t, d) => lData.Add(t));
+                ReaderSettings lSettings;
+                Reader.GetSettings(out lSettings);
+                lSettings.puDataToSend.send = DataSendSet.Flags.CODELINE;
+                lSettings.puDataToSend.sendRear = DataSendSet.Flags.VISIBLEIMAGE;
+                Reader.UpdateSettings(lSettings);
+
+                lReader.Place("CD_CODELINE.txt", "P<UTO");
+                lReader.Place("CD_IMAGEVIS.png", Png(30));
+                lReader.Place("CD_IMAGEVISREAR.png", Png(30));
+                lReader.Place("CD_SCDG1_FILE.bin", "DG1");
+                lReader.Place("CD_INSPECTION.bin", "no flag governs it");
+                Reader.ReadDocument();
+
+                Assert.Equal(new[] { DataType.CD_CODELINE, DataType.CD_IMAGEVISREAR, DataType.CD_INSPECTION }, lData.ToArray());
+            }
+        }
+
+        [Fact]
         public void AamvaItemsAndFingerprintImagesFollowTheirPointers()
         {
             using (var lReader = new StandIn())

@@ -54,22 +54,27 @@ namespace ReaderSdk.Tests
                 Assert.Equal(ReaderState.READER_DISABLED, Reader.GetState());
                 Assert.Equal(ErrorCode.ERROR_INVALID_STATE_CHANGE, Reader.SetState(ReaderState.READER_READING, false));
                 Assert.False(Reader.IsDocumentOnWindow());
-                Assert.Equal(ErrorCode.ERROR_TIMED_OUT, Reader.WaitForDocumentOnWindow(0));
+                var lWait = System.Threading.Tasks.Task.Run(() => Reader.WaitForDocumentOnWindow(200)); // milliseconds
+                Assert.True(lWait.Wait(3000));
+                Assert.Equal(ErrorCode.ERROR_TIMED_OUT, lWait.Result);
                 Assert.Equal(ErrorCode.ERROR_NO_DOC_ON_WINDOW, Reader.ForceRead());
                 Assert.Equal(ErrorCode.ERROR_NO_DOC_ON_WINDOW, Reader.ReadDocument());
 
+                Box lPosition = new Box();
+                Assert.Equal(ErrorCode.ERROR_NO_DOC_ON_WINDOW, Reader.GetDocumentPosition(ref lPosition));
                 lReader.Place("CD_CODELINE.txt", "FIRST");
+                lReader.Place("CD_IMAGEVIS.png", DataTests.Png(30));
                 Assert.True(Reader.IsDocumentOnWindow());
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.WaitForDocumentOnWindow(1));
-                Box lPosition = new Box();
-                Assert.Equal(ErrorCode.ERROR_FEATURE_NOT_SUPPORTED, Reader.GetDocumentPosition(ref lPosition));
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.GetDocumentPosition(ref lPosition));
+                Assert.Equal(new[] { 0, 0, 30, 10 }, new[] { lPosition.left, lPosition.top, lPosition.wdt, lPosition.hgt });
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.ReadDocument());
-                Assert.Equal(new[] { DataType.CD_CODELINE }, lData.ToArray());
+                Assert.Equal(new[] { DataType.CD_CODELINE, DataType.CD_IMAGEVIS }, lData.ToArray());
                 Assert.False(Reader.IsDocumentOnWindow());
 
                 lReader.Place("CD_CODELINE.txt", "SECOND");
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.ForceRead());
-                StandIn.Until(() => lData.Count == 2);
+                StandIn.Until(() => lData.Count == 3);
                 Assert.Equal(2, Reader.GetDocumentCount());
                 Reader.ClearDocumentCounter();
                 Assert.Equal(0, Reader.GetDocumentCount());
@@ -96,10 +101,12 @@ namespace ReaderSdk.Tests
                 lSettings.puDataToSend.send = DataSendSet.Flags.CODELINE;
                 lSettings.puSoundSettings.puFreqSignalRead = 440;
                 lSettings.puUHFSettings.puCOMPort = 3;
+                lSettings.puDirtDetectSettings.windowx = 7;
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.UpdateSettings(lSettings));
                 ReaderSettings lUpdated;
                 Reader.GetSettings(out lUpdated);
                 Assert.Equal(3, lUpdated.puUHFSettings.puCOMPort);
+                Assert.Equal(7, lUpdated.puDirtDetectSettings.windowx);
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.SaveSettings());
                 string lText = Path.Combine(lReader.Folder, "settings.txt");
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.WriteTextfileSettings(lSettings, ref lText));
@@ -239,8 +246,6 @@ namespace ReaderSdk.Tests
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.GetLastCompile("TORRADORReaderLowLevelAPI", out lText, out lTime));
                 Assert.Matches(@"^\w{3} [ \d]\d \d{4}$", lText);
                 Assert.Matches(@"^\d\d:\d\d:\d\d$", lTime);
-                Assert.Equal(ErrorCode.ERROR_CANNOT_OBTAIN_VERSION, TORRADOR.Readers.Modules.Reader.GetFileVersion("TORRADORReaderLowLevelAPI", out lText));
-                Assert.Equal(ErrorCode.ERROR_CANNOT_OBTAIN_VERSION, TORRADOR.Readers.Modules.Reader.GetTORRADORReaderVersions(out lText));
                 Assert.Equal(ErrorCode.ERROR_CANNOT_OBTAIN_MODULE_INFO, TORRADOR.Readers.Modules.Reader.GetModuleInfo("TORRADORReaderLowLevelAPI", "Version", out lText));
                 Assert.Equal(1, TORRADOR.Readers.Modules.Reader.GetAPIVersion());
                 TORRADOR.Readers.Modules.Reader.GetHardwareConfig();

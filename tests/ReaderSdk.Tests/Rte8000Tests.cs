@@ -24,6 +24,11 @@ namespace ReaderSdk.Tests
             Environment.SetEnvironmentVariable("TORRADOR_READER_API", "RTE8000");
             RTE8000ErrorCode lResult = HighLevelAPI.Initialise((p, t, l, d) => prData.Add(t + " " + l), (p, e) => prEvents.Add(e), (c, m) => { }, null, 1, 0, 0);
             StandIn.Until(() => HighLevelAPI.GetState() == ReaderState.READER_DISABLED);
+            var lSettings = new RTE8000Settings();
+            int lSize = Marshal.SizeOf(lSettings);
+            HighLevelAPI.GetSettings(ref lSettings, ref lSize);
+            lSettings.puDataToSend.send = -1;
+            HighLevelAPI.UpdateSettings(ref lSettings);
             return lResult;
         }
 

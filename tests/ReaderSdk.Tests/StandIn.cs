@@ -30,12 +30,17 @@ namespace ReaderSdk.Tests
 
         public void Place(string aName, string aText) { File.WriteAllText(Document(aName), aText); }
 
-        /// <summary> Initialises FullPage.Reader and waits until the reader has come up. </summary>
+        /// <summary> Initialises FullPage.Reader, waits until the reader has come up and asks for every item. </summary>
         public ErrorCode Initialise(DataDelegate aData, EventDelegate aEvent = null, CertificateDelegate aCertificate = null)
         {
             ErrorCode lResult = Reader.Initialise(aData, e => { if (aEvent != null) aEvent(e); },
                                                   (c, m) => Errors.Add(c), aCertificate, true, false);
             Until(() => Reader.GetState() == ReaderState.READER_DISABLED);
+            // Every item of a document is asked for (front and rear); the data-to-send test asks for fewer.
+            ReaderSettings lSettings;
+            Reader.GetSettings(out lSettings);
+            lSettings.puDataToSend.send = lSettings.puDataToSend.sendRear = -1;
+            Reader.UpdateSettings(lSettings);
             return lResult;
         }
 

@@ -435,6 +435,7 @@ namespace TORRADOR.Readers.Interop
 
 			lDestSettings.puCameraSettings = aManagedSettings.puCameraSettings;
 			lDestSettings.puDataToSend = aManagedSettings.puDataToSend;
+			lDestSettings.puDirtDetectSettings = aManagedSettings.puDirtDetectSettings;
 			lDestSettings.puDocDetectSettings = aManagedSettings.puDocDetectSettings;
 			lDestSettings.puDocumentPositionSettings = aManagedSettings.puDocumentPositionSettings;
 			lDestSettings.puDocumentPositionSettingsSide2 = aManagedSettings.puDocumentPositionSettingsSide2;
