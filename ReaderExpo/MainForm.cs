@@ -18,6 +18,12 @@ namespace ReaderExpo
     public class MainForm : Form
     {
         private readonly ProgramSettings prSettings = new ProgramSettings();
+        private readonly Panel prContainerPanel = new Panel();
+        private readonly StatusStrip prStatusLine = new StatusStrip();
+        private readonly ToolStripStatusLabel prReaderStatus = new ToolStripStatusLabel("Reader: Shutdown");
+        private readonly ToolStripStatusLabel prReaderEvent = new ToolStripStatusLabel();
+        private readonly ToolStripStatusLabel prReadProgress = new ToolStripStatusLabel();
+        private readonly ToolStripStatusLabel prMessage = new ToolStripStatusLabel();
 
         public MainForm()
         {
@@ -25,31 +31,25 @@ namespace ReaderExpo
             ClientSize = new Size(1024, 700);
             KeyPreview = true;
 
-            ContainerPanel = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
-            StatusLine = new StatusStrip();
-            ReaderStatus = new ToolStripStatusLabel("Reader: Shutdown");
-            ReaderEvent = new ToolStripStatusLabel();
-            ReadProgress = new ToolStripStatusLabel();
-            Message = new ToolStripStatusLabel();
-            StatusLine.Items.AddRange(new ToolStripItem[] { ReaderStatus, ReaderEvent, ReadProgress, Message });
+            prContainerPanel.Dock = DockStyle.Fill;
+            prContainerPanel.AutoScroll = true;
+            prStatusLine.Items.AddRange(new ToolStripItem[] { prReaderStatus, prReaderEvent, prReadProgress, prMessage });
 
-            Controls.Add(ContainerPanel);
-            Controls.Add(StatusLine);
+            Controls.Add(prContainerPanel);
+            Controls.Add(prStatusLine);
         }
 
-        public Panel ContainerPanel { get; private set; }
-        public StatusStrip StatusLine { get; private set; }
-        public ToolStripStatusLabel ReaderStatus { get; private set; }
-        public ToolStripStatusLabel ReaderEvent { get; private set; }
-        public ToolStripStatusLabel ReadProgress { get; private set; }
-        public ToolStripStatusLabel Message { get; private set; }
+        public Panel ContainerPanel { get { return prContainerPanel; } }
+        public ToolStripStatusLabel ReaderStatus { get { return prReaderStatus; } }
+        public ToolStripStatusLabel ReaderEvent { get { return prReaderEvent; } }
+        public ToolStripStatusLabel ReadProgress { get { return prReadProgress; } }
         public ProgramSettings Settings { get { return prSettings; } }
 
         protected override void OnLoad(EventArgs aEventArgs)
         {
             base.OnLoad(aEventArgs);
             Utilities.SetResourceManager(new ResourceManager("ReaderExpo.Labels", typeof(MainForm).Assembly), CultureInfo.CurrentUICulture);
-            ErrorManager.Instance.ErrorEvent += e => ShowStatus(Message, e.ErrorMessage);
+            ErrorManager.Instance.ErrorEvent += OnError;
             CoreManager.CreateInstance(this, ContainerPanel, OnInterface, OnInit, prSettings.Get, prSettings.Set, OnSchemeInit);
         }
 
@@ -110,18 +110,23 @@ namespace ReaderExpo
             Focus();
         }
 
+        private void OnError(ErrorEventArgs aEventArgs)
+        {
+            ShowStatus(prMessage, aEventArgs.ErrorMessage);
+        }
+
         private void OnInterface(InterfaceEventArgs aEventArgs)
         {
             switch (aEventArgs.Task)
             {
                 case TaskType.ReaderStatus:
-                    ShowStatus(ReaderStatus, "Reader: " + aEventArgs.Data);
+                    ShowStatus(prReaderStatus, "Reader: " + aEventArgs.Data);
                     break;
                 case TaskType.ReaderEvent:
-                    ShowStatus(ReaderEvent, aEventArgs.Data.ToString());
+                    ShowStatus(prReaderEvent, aEventArgs.Data.ToString());
                     break;
                 case TaskType.ReadProgress:
-                    ShowStatus(ReadProgress, string.Format("Read {0:0}%", aEventArgs.Data));
+                    ShowStatus(prReadProgress, string.Format("Read {0:0}%", aEventArgs.Data));
                     break;
             }
         }
@@ -131,7 +136,7 @@ namespace ReaderExpo
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new Action(() => aLabel.Text = aText));
+                BeginInvoke(new Action<ToolStripStatusLabel, string>(ShowStatus), aLabel, aText);
             }
             else
             {

@@ -18,55 +18,67 @@ namespace ReaderExpo
         VisibleImage
     }
 
-    /// <summary> Shows the codeline read. </summary>
-    public class CodelinePanel : FloatingPanel
+    /// <summary>
+    /// Shows the data of one feature in one control that fills the panel; cleared with the panel.
+    /// </summary>
+    public abstract class ReaderDataPanel<TContent> : FloatingPanel where TContent : Control, new()
     {
-        private readonly Label prCodeline = new Label { Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 9F) };
+        private readonly TContent prContent = new TContent();
 
-        public CodelinePanel()
-            : base(new EnumContainer(typeof(PanelType), PanelType.Codeline), "Codeline", Capability.Resizable,
-                   new[] { new EnumContainer(typeof(FeatureType), FeatureType.Codeline) })
+        protected ReaderDataPanel(PanelType aPanel, string aCaption, FeatureType aFeature)
+            : base(new EnumContainer(typeof(PanelType), aPanel), aCaption, Capability.Resizable,
+                   new EnumContainer[] { new EnumContainer(typeof(FeatureType), aFeature) })
         {
-            ContentArea.Controls.Add(prCodeline);
+            prContent.Dock = DockStyle.Fill;
+            ContentArea.Controls.Add(prContent);
         }
 
-        public string Codeline { get { return prCodeline.Text; } }
+        protected TContent Content { get { return prContent; } }
+
+        /// <summary> Shows the data, or nothing for null. </summary>
+        protected abstract void Show(object aData);
 
         public override void ProcessData(ReaderData aData)
         {
-            prCodeline.Text = aData.Data as string;
+            Show(aData.Data);
         }
 
         public override void ClearContent()
         {
             base.ClearContent();
-            prCodeline.Text = "";
+            Show(null);
+        }
+    }
+
+    /// <summary> Shows the codeline read. </summary>
+    public class CodelinePanel : ReaderDataPanel<Label>
+    {
+        public CodelinePanel() : base(PanelType.Codeline, "Codeline", FeatureType.Codeline)
+        {
+            Content.Font = new Font(FontFamily.GenericMonospace, 9F);
+        }
+
+        public string Codeline { get { return Content.Text; } }
+
+        protected override void Show(object aData)
+        {
+            Content.Text = aData as string;
         }
     }
 
     /// <summary> Shows the visible image read. </summary>
-    public class VisibleImagePanel : FloatingPanel
+    public class VisibleImagePanel : ReaderDataPanel<PictureBox>
     {
-        private readonly PictureBox prImage = new PictureBox { Dock = DockStyle.Fill, SizeMode = PictureBoxSizeMode.Zoom };
-
-        public VisibleImagePanel()
-            : base(new EnumContainer(typeof(PanelType), PanelType.VisibleImage), "Visible image", Capability.Resizable,
-                   new[] { new EnumContainer(typeof(FeatureType), FeatureType.VisibleImage) })
+        public VisibleImagePanel() : base(PanelType.VisibleImage, "Visible image", FeatureType.VisibleImage)
         {
-            ContentArea.Controls.Add(prImage);
+            Content.SizeMode = PictureBoxSizeMode.Zoom;
         }
 
-        public Image Image { get { return prImage.Image; } }
+        public Image Image { get { return Content.Image; } }
 
-        public override void ProcessData(ReaderData aData)
+        protected override void Show(object aData)
         {
-            prImage.Image = aData.Data as Image;
-        }
-
-        public override void ClearContent()
-        {
-            base.ClearContent();
-            prImage.Image = null;
+            Content.Image = aData as Image;
         }
     }
 }

@@ -19,18 +19,30 @@ namespace ReaderExpo
 
         public ProgramSettings()
         {
-            Read(ConfigSetting.LastUserScheme, "", s => s);
-            Read(ConfigSetting.LoggingEnabled, false, s => bool.Parse(s));
-            Read(ConfigSetting.SaveImages, SaveImages.SaveNone, s => (SaveImages)Enum.Parse(typeof(SaveImages), s));
-            Read(ConfigSetting.SaveImagesLocation, "", s => s);
-            Read(ConfigSetting.LastSaveImagesIndex, 0, s => int.Parse(s));
-            Read(ConfigSetting.SaveImagesEncoding, ImageEncoding.PNG, s => (ImageEncoding)Enum.Parse(typeof(ImageEncoding), s));
+            Read(ConfigSetting.LastUserScheme, "");
+            Read(ConfigSetting.LoggingEnabled, false);
+            Read(ConfigSetting.SaveImages, SaveImages.SaveNone);
+            Read(ConfigSetting.SaveImagesLocation, "");
+            Read(ConfigSetting.LastSaveImagesIndex, 0);
+            Read(ConfigSetting.SaveImagesEncoding, ImageEncoding.PNG);
         }
 
-        private void Read<T>(ConfigSetting aSetting, T aDefault, Func<string, T> aParse)
+        /// <summary> The setting's value in the file, of its default's type, else the default. </summary>
+        private void Read(ConfigSetting aSetting, object aDefault)
         {
             string lValue = ConfigurationManager.AppSettings[aSetting.ToString()];
-            prValues[aSetting] = string.IsNullOrEmpty(lValue) ? aDefault : aParse(lValue);
+            if (string.IsNullOrEmpty(lValue))
+            {
+                prValues[aSetting] = aDefault;
+            }
+            else if (aDefault is Enum)
+            {
+                prValues[aSetting] = Enum.Parse(aDefault.GetType(), lValue);
+            }
+            else
+            {
+                prValues[aSetting] = Convert.ChangeType(lValue, aDefault.GetType());
+            }
         }
 
         public object Get(ConfigSetting aSetting)

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using ANTENNA_MODE = TORRADOR.Readers.Modules.RF.AntennaMode;
+using DOC_SIGNER_CERT_MODE = TORRADOR.Readers.Modules.RF.DocSignerCertMode;
+using EXTERNAL_CERT_MODE = TORRADOR.Readers.Modules.RF.ExternalCertMode;
 
 namespace TORRADOR.Readers.FullPage
 {
@@ -296,24 +299,24 @@ namespace TORRADOR.Readers.FullPage
     [StructLayout( LayoutKind.Sequential, Pack = 1 )]
     public struct RFProcessSettings
     {
-        public Modules.RF.AntennaMode      puAntennaMode;                    //  Indicates if the genuine NXP antenna, the SRT3210v2 or the SRT320v2 is in use.  Used to modify read power for better performance.    
+        public ANTENNA_MODE               puAntennaMode;                    //  Indicates if the genuine NXP antenna, the SRT3210v2 or the SRT320v2 is in use.  Used to modify read power for better performance.    
 
         public Int32                      puMaxAPDUAttempts;                //  The number of times the message can fail before the transaction is aborted.
         public Int32                      puDefaultChipBaudRate;            //  Range: 106k-848k, use this value if AutodetectChipBaud is false
         public Int32                      puReadBinaryBufferSize;           //  Buffer size given as a valid, unneeded icao home page constant (set to -1 for maximum value).
         public byte                       puReadBinaryUseEFATRIfPresent;    // Should the apdu::ReadBinary_* calls automatically check EF.ATR to get a better buffer size? (note this function does not update FileReadSize)
 
-        public Modules.RF.DocSignerCertMode puDocSignerCertMode;              // PKIMode::PKCS7_FILE, PKIMode::FROM_CERTS_DIR, PKIMode::INTERNAL
+        public DOC_SIGNER_CERT_MODE       puDocSignerCertMode;              // PKIMode::PKCS7_FILE, PKIMode::FROM_CERTS_DIR, PKIMode::INTERNAL
 
-        public Modules.RF.ExternalCertMode         puExternalDSCMode;                //  How do we want to handle external DSCs?  Ignore them, store them, or force using them?
-        public Modules.RF.ExternalCertMode         puExternalCSCMode;                //  How do we want to handle external CSCs?  Ignore them, store them, or force using them?
+        public EXTERNAL_CERT_MODE         puExternalDSCMode;                //  How do we want to handle external DSCs?  Ignore them, store them, or force using them?
+        public EXTERNAL_CERT_MODE         puExternalCSCMode;                //  How do we want to handle external CSCs?  Ignore them, store them, or force using them?
 
         //Certificate Revocation List Options
         public byte                       puCheckDSCRevocation;             //  Should we check the DSC CRL?  
-        public Modules.RF.ExternalCertMode         puDSC_CRLMode;                    //  If we are checking DSC revocation, do we prefer the CRL on the chip, ignore any on the chip, or only use the one on the chip?
+        public EXTERNAL_CERT_MODE         puDSC_CRLMode;                    //  If we are checking DSC revocation, do we prefer the CRL on the chip, ignore any on the chip, or only use the one on the chip?
 
         public byte                       puCheckCSCRevocation;             //  Should we check the CSC CRL?  
-        public Modules.RF.ExternalCertMode         puCSC_CRLMode;                    //  If we are checking CSC revocation, do we prefer the CRL on the chip, ignore any on the chip, or only use the one on the chip?]
+        public EXTERNAL_CERT_MODE         puCSC_CRLMode;                    //  If we are checking CSC revocation, do we prefer the CRL on the chip, ignore any on the chip, or only use the one on the chip?]
         
         //Where are the Certs? This is the PKI repository
         [MarshalAs( UnmanagedType.ByValArray, SizeConst = 260 )]

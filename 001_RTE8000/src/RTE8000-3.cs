@@ -348,6 +348,7 @@ namespace RTE8000
 {
     using TORRADOR.Readers.FullPage;
     using CertType = TORRADOR.Readers.Modules.RF.CertType;
+    using TORRADORSwipeSettings = TORRADOR.Readers.Modules.Swipe.SwipeSettings;
 
     ///////////////////////////////////////////////////////////
     //  Authentication Data
@@ -444,7 +445,7 @@ namespace RTE8000
         public LoggingSettings puLoggingSettings;
 
         //Optional systems
-        public TORRADOR.Readers.Modules.Swipe.SwipeSettings puSwipeSettings;   // Swipe reader settings
+        public TORRADORSwipeSettings puSwipeSettings;   // Swipe reader settings
         public UHFSettings puUHFSettings;    // UHF reader settings
 
         //Pointers to the directories to pass to RTE_Initialise

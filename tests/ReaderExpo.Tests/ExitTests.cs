@@ -7,7 +7,11 @@ using Xunit;
 
 namespace ReaderExpo.Tests
 {
-    /// <summary> The program in a process of its own, which a serious error ends. </summary>
+    /// <summary>
+    /// The program in a process of its own, which a serious error ends. Not beside the other
+    /// program tests: both processes write the same configuration file.
+    /// </summary>
+    [Collection("Program")]
     public class ExitTests
     {
         /// <summary> That process: the program as it starts, with a serious error once the reader is enabled. </summary>

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using ReaderExpoCore.Source.FloatingPanel;
 using TORRADOR.Readers.FullPage;
 using Xunit;
@@ -13,17 +12,6 @@ namespace ReaderExpo.Tests
         private readonly ProgramFixture prProgram;
 
         public StartTests(ProgramFixture aProgram) { prProgram = aProgram; }
-
-        [Fact]
-        public void MainWindowHoldsTheContainerPanelTheCoreDrawsInto()
-        {
-            using (var lForm = new MainForm())
-            {
-                Assert.Same(lForm, lForm.ContainerPanel.Parent);
-                Assert.Equal(DockStyle.Fill, lForm.ContainerPanel.Dock);
-                Assert.Contains(lForm.StatusLine, lForm.Controls.Cast<Control>());
-            }
-        }
 
         [Fact]
         public void StartShowsTheDefaultSchemeWithItsPanelsAndEnablesTheReader()

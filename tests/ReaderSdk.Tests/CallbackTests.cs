@@ -46,7 +46,6 @@ namespace ReaderSdk.Tests
                 Reader.GetData(DataType.CD_DOC_SIGNER_CERT, ref lCertificate);
                 Assert.Equal(new byte[] { 0x30, 0x82 }, lCertificate);
                 Assert.Equal(new[] { "AUTH_PATTERN1 12", "AUTH_RESULT_SUCCESS 0.97" }, lImages.OrderBy(s => s));
-                Assert.Equal(ErrorCode.ERROR_NOT_STARTED, Reader.RFAbort());
                 Assert.Equal(new[] { "callback WARNING_CR5400_ARM_TIMEOUT arm timed out", "handler WARNING_CR5400_ARM_TIMEOUT arm timed out" }, lWarnings);
                 Authentication.SetCallbacks(null, null);
                 TORRADOR.Readers.Modules.Reader.SetWarningHandler(null, System.IntPtr.Zero);
@@ -54,12 +53,13 @@ namespace ReaderSdk.Tests
         }
 
         [Fact]
-        public void ChipIsReadOnlyWhenTheRFPasswordCallbackGivesItsAccessNumber()
+        public void ChipIsReadOnlyWhenTheRFPasswordCallbackGivesItsAccessNumberAndNotOnceAborted()
         {
             using (var lReader = new StandIn())
             {
                 var lRead = new List<DataType>();
-                lReader.Initialise((t, d) => lRead.Add(t));
+                bool lAbort = false;
+                lReader.Initialise((t, d) => { lRead.Add(t); if (lAbort && t == DataType.CD_CODELINE) Reader.RFAbort(); });
                 string lGiven = "123456";
                 Reader.SetRFPasswordCallback((ref RF.RFAccessControlPasswords aPasswords, bool aOnlyMrz, ref RF.AccessControlPasswordMethod aMethod, ref bool aRemoved) =>
                 {
@@ -77,6 +77,14 @@ namespace ReaderSdk.Tests
                 lGiven = "654321";
                 lRead.Clear();
                 lReader.Place("RF_PASSWORD.txt", "123456");
+                lReader.Place("CD_SCDG1_FILE.bin", "DG1");
+                lReader.Place("CD_CODELINE.txt", "P<UTO");
+                Reader.ReadDocument();
+                Assert.Equal(new[] { DataType.CD_CODELINE }, lRead.ToArray());
+
+                // Aborted during the read (at its codeline), the chip is not read either.
+                lAbort = true;
+                lRead.Clear();
                 lReader.Place("CD_SCDG1_FILE.bin", "DG1");
                 lReader.Place("CD_CODELINE.txt", "P<UTO");
                 Reader.ReadDocument();

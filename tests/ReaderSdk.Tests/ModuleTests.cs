@@ -53,7 +53,7 @@ namespace ReaderSdk.Tests
         }
 
         [Fact]
-        public void ImagingQAAndUHFAnswerFromTheDocumentElseReportNotSupported()
+        public void ImagingQAAndUHFAnswerFromTheDocument()
         {
             using (var lReader = new StandIn())
             {
@@ -62,6 +62,7 @@ namespace ReaderSdk.Tests
                 EventDelegate lTag = (p, e) => lEvents.Add(e);
                 lReader.Place("CD_CODELINE.txt", "P<UTOERIKSSON");
                 lReader.Place("CD_UHF_EPC.bin", "EPC");
+                lReader.Place("CD_QAINFO.bin", "QA");
 
                 var lCamera = new CameraSettings();
                 var lDirt = new DirtDetectSet();
@@ -71,16 +72,14 @@ namespace ReaderSdk.Tests
                 bool lTooLight = false, lUpsideDown = false; int lThreshold = 0, lDirtAt = 0;
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Imaging.ReadCodeline(true, IntPtr.Zero, true, ref lOcr, ref lUser, ref lBox, ref lTooLight, ref lUpsideDown,
                                                                                ref lThreshold, lData, IntPtr.Zero, 1, null, ref lImage, ref lPosition, ref lDirtAt));
-                byte[] lConverted;
-                Assert.Equal(ErrorCode.ERROR_FEATURE_NOT_SUPPORTED, Imaging.ConvertFormat(ImageFormats.RTE_PNG, new byte[] { 1 }, out lConverted));
-                Assert.Equal(ErrorCode.ERROR_FEATURE_NOT_SUPPORTED, QA.CollectMeasurements(true, IntPtr.Zero, ref lOcr, ref lUser, ref lBox, lData, IntPtr.Zero, 2, null, ref lImage));
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, QA.CollectMeasurements(true, IntPtr.Zero, ref lOcr, ref lUser, ref lBox, lData, IntPtr.Zero, 2, null, ref lImage));
 
                 Assert.Equal(ErrorCode.ERROR_NOT_INITIALISED, UHF.GetEPC(true, lData, IntPtr.Zero, 3, null, lTag));
                 var lUhf = new UHFSettings();
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, UHF.Initialise(ref lUhf));
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, UHF.GetEPC(true, lData, IntPtr.Zero, 3, null, lTag));
                 Assert.Equal(ErrorCode.ERROR_UHF_READ_TAGID, UHF.GetTagID(true, lData, IntPtr.Zero, 4, null, lTag, null));
-                Assert.Equal(new[] { "1 DF_STRING_ASCII P<UTOERIKSSON", "3 DF_BINARYDATA EPC" }, prReceived);
+                Assert.Equal(new[] { "1 DF_STRING_ASCII P<UTOERIKSSON", "2 DF_STRUCT QA", "3 DF_BINARYDATA EPC" }, prReceived);
                 Assert.Equal(new[] { EventCode.UHF_READ_COMPLETE }, lEvents.ToArray());
                 UHF.Shutdown();
                 Imaging.Shutdown();

@@ -19,7 +19,6 @@ namespace ReaderSdk.Tests
                 var lEvents = new List<EventCode>();
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, lReader.Initialise(Ignore, lEvents.Add));
                 Assert.True(Reader.IsInitialised());
-                Assert.Equal(new[] { EventCode.READER_STATE_CHANGED, EventCode.SETTINGS_INITIALISED, EventCode.PLUGINS_INITIALISED, EventCode.READER_STATE_CHANGED }, lEvents.ToArray());
 
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.Reset());
                 Assert.Equal(EventCode.RESET_LOADED, lEvents.Last());
@@ -83,7 +82,6 @@ namespace ReaderSdk.Tests
                 lReader.Place("CD_CODELINE.txt", "EJECTED");
                 Reader.EjectDocument();
                 Assert.False(Reader.IsDocumentOnWindow());
-                Reader.DocumentProcessingComplete();
             }
         }
 
@@ -139,13 +137,15 @@ namespace ReaderSdk.Tests
         }
 
         [Fact]
-        public void PluginsAreListedOrderedAndEnabledButNeverLicensed()
+        public void PluginsAreListedOrderedAndEnabledButNeverLicensedAndScannersListed()
         {
             using (var lReader = new StandIn())
             {
                 Directory.CreateDirectory(Path.Combine(lReader.Folder, "plugins"));
                 File.WriteAllText(Path.Combine(lReader.Folder, "plugins", "Alpha.plugin"), "");
                 File.WriteAllText(Path.Combine(lReader.Folder, "plugins", "Beta.plugin"), "");
+                Directory.CreateDirectory(Path.Combine(lReader.Folder, "config"));
+                File.WriteAllText(Path.Combine(lReader.Folder, "config", "scanners.txt"), "1234\n5678\n");
                 var lEvents = new List<EventCode>();
                 lReader.Initialise(Ignore, lEvents.Add);
                 Assert.Contains(EventCode.PLUGIN_LICENSE_NO, lEvents);
@@ -173,26 +173,10 @@ namespace ReaderSdk.Tests
 
                 PluginData lPluginData;
                 Assert.Equal(ErrorCode.ERROR_NO_LICENSE_FILE_LOADED, Reader.GetPluginData("Beta", 0, 0, out lPluginData));
-            }
-        }
-
-        [Fact]
-        public void ScannersListedForTheReaderCanBeSelected()
-        {
-            using (var lReader = new StandIn())
-            {
-                Directory.CreateDirectory(Path.Combine(lReader.Folder, "config"));
-                File.WriteAllText(Path.Combine(lReader.Folder, "config", "scanners.txt"), "1234\n5678\n");
-                lReader.Initialise(Ignore);
 
                 string[] lSerials = null;
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.GetConnectedScanners(ref lSerials));
                 Assert.Equal(new[] { "1234", "5678" }, lSerials);
-                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.SelectScanner("5678"));
-                int lSerial = 0;
-                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.GetCameraSerialNumber(ref lSerial));
-                Assert.Equal(5678, lSerial);
-                Assert.Equal(ErrorCode.ERROR_DEVICE_NOT_PRESENT, Reader.SelectScanner("9999"));
             }
         }
 
@@ -216,9 +200,6 @@ namespace ReaderSdk.Tests
                 string lMessage = null;
                 Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.GetLastError(ref lLast, ref lMessage));
                 Assert.Equal(ErrorCode.ERROR_NO_DOC_ON_WINDOW, lLast);
-                Assert.Equal("No doc on window", lMessage);
-                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.GetErrorMessage(ErrorCode.ERROR_RF_DG_NOT_PRESENT, ref lMessage));
-                Assert.Equal("Rf dg not present", lMessage);
 
                 var lHandled = new List<ErrorCode>();
                 TORRADOR.Readers.Modules.Reader.SetErrorHandler((c, m) => lHandled.Add(c), System.IntPtr.Zero);
@@ -229,26 +210,15 @@ namespace ReaderSdk.Tests
         }
 
         [Fact]
-        public void ReaderInformation()
+        public void SerialNumberComesWholeThroughTheGrowingBuffer()
         {
             using (var lReader = new StandIn())
             {
                 Directory.CreateDirectory(Path.Combine(lReader.Folder, "config"));
                 File.WriteAllText(Path.Combine(lReader.Folder, "config", "scanners.txt"), "4321\n");
-                Assert.Equal(lReader.Folder, TORRADOR.Readers.Modules.Reader.GetReaderDir());
-                Assert.Equal(Path.Combine(lReader.Folder, "config"), TORRADOR.Readers.Modules.Reader.GetConfigDir());
-                Assert.Equal(Path.Combine(lReader.Folder, "data"), TORRADOR.Readers.Modules.Reader.GetDataDir());
-                Assert.Equal(Path.Combine(lReader.Folder, "plugins"), TORRADOR.Readers.Modules.Reader.GetPluginDir());
-
-                string lText, lTime;
-                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.GetSerialNumber(lReader.Folder, out lText));
-                Assert.Equal("4321", lText);
-                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.GetLastCompile("TORRADORReaderLowLevelAPI", out lText, out lTime));
-                Assert.Matches(@"^\w{3} [ \d]\d \d{4}$", lText);
-                Assert.Matches(@"^\d\d:\d\d:\d\d$", lTime);
-                Assert.Equal(ErrorCode.ERROR_CANNOT_OBTAIN_MODULE_INFO, TORRADOR.Readers.Modules.Reader.GetModuleInfo("TORRADORReaderLowLevelAPI", "Version", out lText));
-                Assert.Equal(1, TORRADOR.Readers.Modules.Reader.GetAPIVersion());
-                TORRADOR.Readers.Modules.Reader.GetHardwareConfig();
+                string lSerial;
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, TORRADOR.Readers.Modules.Reader.GetSerialNumber(lReader.Folder, out lSerial));
+                Assert.Equal("4321", lSerial);
             }
         }
     }

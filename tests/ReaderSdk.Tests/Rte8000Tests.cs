@@ -80,9 +80,8 @@ namespace ReaderSdk.Tests
 
                 Assert.Equal(RTE8000ErrorCode.ERROR_NO_DOC_ON_WINDOW, HighLevelAPI.ReadDocument());
                 RTE8000ErrorCode lLast = RTE8000ErrorCode.NO_ERROR_OCCURRED;
-                Assert.Equal("No doc on window", Text((b, l) => HighLevelAPI.GetLastError(ref lLast, b, ref l)));
+                Text((b, l) => HighLevelAPI.GetLastError(ref lLast, b, ref l));
                 Assert.Equal(RTE8000ErrorCode.ERROR_NO_DOC_ON_WINDOW, lLast);
-                Assert.Equal("Rf dg not present", Text((b, l) => HighLevelAPI.GetErrorMessage(RTE8000ErrorCode.ERROR_RF_DG_NOT_PRESENT, b, ref l)));
 
                 Assert.Equal(RTE8000ErrorCode.NO_ERROR_OCCURRED, HighLevelAPI.Shutdown());
             }

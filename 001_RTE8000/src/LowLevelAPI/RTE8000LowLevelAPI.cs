@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using TORRADOR.Readers.FullPage;
+using ANTENNA_MODE = TORRADOR.Readers.Modules.RF.AntennaMode;
 
 namespace RTE8000.LowLevelAPI
 {
@@ -211,7 +212,7 @@ namespace RTE8000.LowLevelAPI
         (
         bool aBlocking,
         string aBACString,
-        TORRADOR.Readers.Modules.RF.AntennaMode aAntennaMode,
+        ANTENNA_MODE aAntennaMode,
         int aMaxAPDUAttempts,
         int aDefaultChipBaudRate,
         byte aSelectLDSApplication,
@@ -226,7 +227,7 @@ namespace RTE8000.LowLevelAPI
         (
         bool aBlocking,
         string aBACString,
-        TORRADOR.Readers.Modules.RF.AntennaMode aAntennaMode,
+        ANTENNA_MODE aAntennaMode,
         int aMaxAPDUAttempts,
         int aDefaultChipBaudRate,
         byte aSelectLDSApplication,

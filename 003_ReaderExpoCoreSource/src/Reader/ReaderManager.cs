@@ -51,7 +51,7 @@ namespace ReaderExpoCore.Source.Reader
         /// <summary>
         /// Set by ErrorEventHandler when any SeriousError is fired, and nothing in this class
         /// clears it. While it is set, state changes only report Error, commits are refused, and
-        /// the store and clear done on ResetLoaded are skipped.
+        /// the store and clear done on RESET_LOADED are skipped.
         /// </summary>
         bool prHasSeriousError;
 
@@ -81,13 +81,13 @@ namespace ReaderExpoCore.Source.Reader
         TORRADOR.Readers.FullPage.ReaderState prPreviousState = TORRADOR.Readers.FullPage.ReaderState.READER_ENABLED;
 
         /// <summary>
-        /// Snapshot taken by StoreSettings on each ResetLoaded event, before ClearSettings resets
+        /// Snapshot taken by StoreSettings on each RESET_LOADED event, before ClearSettings resets
         /// the data-to-send fields.
         /// </summary>
         ReaderSettings prSavedSettings;
 
         /// <summary>
-        /// True from Initialise until the first qualifying ReaderStatus event invokes
+        /// True from Initialise until the first qualifying READER_STATE_CHANGED event invokes
         /// prInitCallback, so the callback fires at most once per Initialise call.
         /// </summary>
         bool prInitialising;
@@ -205,7 +205,7 @@ namespace ReaderExpoCore.Source.Reader
                                                          ErrorCallbackThreadHelper, CertificateCallbackThreadHelper, true, false);
 
                 // Success here only means the call was accepted. Readiness is signalled later by a
-                // ReaderStatus event.
+                // READER_STATE_CHANGED event.
                 if (lErr != ErrorCode.NO_ERROR_OCCURRED)
                 {
                     ErrorManager.Instance.FireReaderError(lErr, lErr.ToString());
@@ -371,7 +371,7 @@ namespace ReaderExpoCore.Source.Reader
             var lErr = Reader.SetState(lState, true);
 
             // A failed SetState is a MinorError only. No status is sent from here; status updates
-            // to the interface come from the ReaderStatus branch of EventCallback.
+            // to the interface come from the READER_STATE_CHANGED branch of EventCallback.
             if (lErr != ErrorCode.NO_ERROR_OCCURRED)
             {
                 ErrorManager.Instance.FireError(MessageLevel.MinorError,
@@ -487,7 +487,8 @@ namespace ReaderExpoCore.Source.Reader
 
         /// <summary>
         /// Saves the item to disk according to prSaveImages, then routes it. Image progress goes to
-        /// the interface, AuthData is dropped, and every other type goes to the feature manager.
+        /// the interface, CD_SC_EXTERNAL_AUTH_DATA is dropped, and every other type goes to the
+        /// feature manager.
         /// </summary>
         public void DataCallback(DataType aDataType, object aData)
         {
@@ -541,9 +542,9 @@ namespace ReaderExpoCore.Source.Reader
 
         /// <summary>
         /// Handles SDK events on the helper thread. Some events update settings or plugins,
-        /// ReaderStatus converts the SDK state, and document and swipe events notify every panel.
-        /// Every event code that is not dropped by the destructing check is then forwarded to the
-        /// interface.
+        /// READER_STATE_CHANGED converts the SDK state, and document and swipe events notify every
+        /// panel. Every event code that is not dropped by the destructing check is then forwarded
+        /// to the interface.
         /// </summary>
         public void EventCallback(EventCode aEventType)
         {
@@ -575,9 +576,10 @@ namespace ReaderExpoCore.Source.Reader
 
                     // Start-up counts as finished when the last sent status is Shutdown and the
                     // SDK reports Asleep, Disabled, Enabled or Suspended. Because DoInitialise has
-                    // already sent Initialising, this needs an earlier ReaderStatus event
-                    // reporting Shutdown or Uninitialised (both mapped to Shutdown below). The
-                    // check runs before the switch below updates prLastReaderState.
+                    // already sent Initialising, this needs an earlier READER_STATE_CHANGED event
+                    // reporting READER_TERMINATED or READER_NOT_INITIALISED (both mapped to
+                    // Shutdown below). The check runs before the switch below updates
+                    // prLastReaderState.
                     if (prLastReaderState == ReaderState.Shutdown)
                     {
                         if (lStatus == TORRADOR.Readers.FullPage.ReaderState.READER_ASLEEP ||
@@ -600,8 +602,9 @@ namespace ReaderExpoCore.Source.Reader
                     // convert the reader status to the public version
                     switch (lStatus)
                     {
-                        // ReadingData passes through unchanged, FatalError is folded into Error,
-                        // and Uninitialised into Shutdown. Any SDK state not listed sends nothing.
+                        // READER_READING becomes ReadingData, READER_FATAL_ERRORED is folded into
+                        // Error, and READER_NOT_INITIALISED into Shutdown. Any SDK state not listed
+                        // sends nothing.
                         case TORRADOR.Readers.FullPage.ReaderState.READER_TERMINATED:
                             SendReaderStatus(ReaderState.Shutdown);
                             break;
@@ -727,9 +730,9 @@ namespace ReaderExpoCore.Source.Reader
         } // ErrorCallbackThreadHelper
 
         /// <summary>
-        /// Passes SDK errors on to the ErrorManager. NoReader gets a user-facing message instead of
-        /// the SDK text, other codes keep their message, and errors arriving after Deinitialise are
-        /// dropped.
+        /// Passes SDK errors on to the ErrorManager. ERROR_READER_NOT_CONNECTED gets a user-facing
+        /// message instead of the SDK text, other codes keep their message, and errors arriving
+        /// after Deinitialise are dropped.
         /// </summary>
         public void ErrorCallback(ErrorCode aErrorCode, string aErrorMessage)
         {
@@ -896,7 +899,7 @@ namespace ReaderExpoCore.Source.Reader
         }
 
         /// <summary>
-        /// Resets the data-to-send part of the reader settings after each ResetLoaded event. It
+        /// Resets the data-to-send part of the reader settings after each RESET_LOADED event. It
         /// does nothing after a serious error or when the settings cannot be read.
         /// </summary>
         private void ClearSettings()
@@ -943,7 +946,7 @@ namespace ReaderExpoCore.Source.Reader
         } // StoreSettings
 
         /// <summary>
-        /// Writes contactless data as .BIN files: Contactless as SCDG1 and Contactless2 as SCDG2.
+        /// Writes contactless data as .BIN files: CD_SCDG1_FILE as SCDG1 and CD_SCDG2_FILE as SCDG2.
         /// Other data types, and SaveNone, write nothing. aData is cast to byte[], so these types
         /// must carry a byte array.
         /// </summary>
@@ -1102,7 +1105,7 @@ namespace ReaderExpoCore.Source.Reader
                         lTempFileName = "IMAGEBARCODEREAR";
                         break;
 
-                    // Contactless2JpegImage is the only listed type whose data arrives as bytes
+                    // CD_SCDG2_PHOTO is the only listed type whose data arrives as bytes
                     // rather than a Bitmap.
                     case DataType.CD_SCDG2_PHOTO:
                         lTempFileName = "SCDG2_PHOTO";
@@ -1329,7 +1332,8 @@ namespace ReaderExpoCore.Source.Reader
 
         /// <summary>
         /// Indexed image save. Index 3 with JPEG encoding turns IMAGEUV into 003-IMAGEUV.JPG. The
-        /// index is read from config here; it is changed only on StartOfDocData in EventCallback.
+        /// index is read from config here; it is changed only on START_OF_DOCUMENT_DATA in
+        /// EventCallback.
         /// </summary>
         private void SaveIterativeImage(object aImageFileName, Bitmap aBitmap)
         {
