@@ -40,7 +40,7 @@ namespace ReaderExpo.Tests
                 Find<ComboBox>(lDialog, c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = lCertificate;
                 Find<Button>(lDialog, b => b.Text.Replace("&", "") == "Open").PerformClick();
             });
-            ProgramFixture.Until(() => Directory.GetFiles(Path.Combine(prProgram.Folder, "document")).Length == 0);
+            prProgram.ReadToTheEnd();
 
             object lReceived = null;
             ProgramFixture.Until(() => Reader.GetData(DataType.CD_DOC_SIGNER_CERT, ref lReceived) == ErrorCode.NO_ERROR_OCCURRED);

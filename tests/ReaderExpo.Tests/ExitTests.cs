@@ -46,8 +46,13 @@ namespace ReaderExpo.Tests
             {
                 using (Process lProgram = Process.Start(lStart))
                 {
-                    ProgramFixture.Press("Return", "Critical Error");
-                    bool lEnded = lProgram.WaitForExit(20000);
+                    // The box may take the key only a moment after it is shown: press until the program ends.
+                    bool lEnded = false;
+                    for (int i = 0; i < 5 && !lEnded; i++)
+                    {
+                        ProgramFixture.Press("Return", "Critical Error");
+                        lEnded = lProgram.WaitForExit(2000);
+                    }
                     if (!lEnded) lProgram.Kill();
                     Assert.True(lEnded);
                     Assert.Equal(1, lProgram.ExitCode);

@@ -28,16 +28,26 @@ namespace ReaderExpo.Tests
             Environment.SetEnvironmentVariable("TORRADOR_READER_DIR", Folder);
 
             var lShown = new ManualResetEvent(false);
+            Exception lFailure = null;
             var lThread = new Thread(() =>
             {
-                Form = new MainForm();
-                Form.Shown += (s, e) => lShown.Set();
-                Application.Run(Form);
+                try
+                {
+                    Form = new MainForm();
+                    Form.Shown += (s, e) => lShown.Set();
+                    Application.Run(Form);
+                }
+                catch (Exception lException)
+                {
+                    lFailure = lException;
+                    lShown.Set();
+                }
             });
             lThread.SetApartmentState(ApartmentState.STA);
             lThread.IsBackground = true;
             lThread.Start();
             lShown.WaitOne();
+            if (lFailure != null) throw new InvalidOperationException("The program did not start", lFailure);
             Until(() => On(() => Core.SchemeManager != null && Core.SchemeManager.ActiveSchemeName == "Document"
                                  && TORRADOR.Readers.FullPage.Reader.GetState() == TORRADOR.Readers.FullPage.ReaderState.READER_ENABLED));
         }
@@ -67,16 +77,22 @@ namespace ReaderExpo.Tests
                 if (File.Exists(aFilesAndContents[i + 1])) File.Copy(aFilesAndContents[i + 1], lPath);
                 else File.WriteAllText(lPath, aFilesAndContents[i + 1]);
             }
+            ReadToTheEnd();
+        }
+
+        /// <summary> Waits until the reader has read the document on it, to its last event. </summary>
+        public void ReadToTheEnd()
+        {
             Until(() => Directory.GetFiles(Path.Combine(Folder, "document")).Length == 0);
             Until(() => On(() => Form.ReaderEvent.Text == "READER_STATE_CHANGED" && Form.ReaderStatus.Text == "Reader: Enabled"));
         }
 
-        /// <summary> Presses a key on a window, once it is shown, as the user does: through the X server (xdotool). </summary>
+        /// <summary> Presses a key on a window once it is shown (within 10 s), as the user does: through the X server (xdotool). </summary>
         public static void Press(string aKey, string aWindow = "^ReaderExpo$")
         {
             using (var lXdotool = System.Diagnostics.Process.Start("xdotool", "search --sync --name \"" + aWindow + "\" windowfocus --sync key " + aKey))
             {
-                lXdotool.WaitForExit();
+                if (!lXdotool.WaitForExit(10000)) lXdotool.Kill();
             }
         }
 
