@@ -779,7 +779,7 @@ namespace RTE8000
 	            EntryPoint = "TORRADORReader_EnableUV")]
 	        public static extern RTE8000ErrorCode EnableUV(byte aBlocking,
 	            byte aEnabled,
-	            System.Threading.WaitHandle aEvent);
+	            IntPtr aEvent);
 
 	        /// <summary>
 	        /// This call is designed to return to the system the amount of time before the UV can be used in snapshot mode.

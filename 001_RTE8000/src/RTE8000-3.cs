@@ -38,15 +38,16 @@ namespace TORRADOR.Readers.FullPage
         SIGNAL_NOCONNECT = 10,
         SIGNAL_ENABLED = 11,
         SIGNAL_DISABLED = 12,
-        SIGNAL_POWER = 13,
-        SIGNAL_SHUTDOWN = 14,
-        SIGNAL_TESTCARD = 15,
-        SIGNAL_CUSTOM1 = 16,
-        SIGNAL_CUSTOM2 = 17,
-        SIGNAL_CUSTOM3 = 18,
-        SIGNAL_CUSTOM4 = 19,
-        SIGNAL_CUSTOM5 = 20,
-        SIGNAL_COUNT = 21              //  The Maximum number of Sounds - frequency and time.  Ensure to keep this at the end
+        SIGNAL_ASLEEP = 13,
+        SIGNAL_POWER = 14,
+        SIGNAL_SHUTDOWN = 15,
+        SIGNAL_TESTCARD = 16,
+        SIGNAL_CUSTOM1 = 17,
+        SIGNAL_CUSTOM2 = 18,
+        SIGNAL_CUSTOM3 = 19,
+        SIGNAL_CUSTOM4 = 20,
+        SIGNAL_CUSTOM5 = 21,
+        SIGNAL_COUNT = 22              //  The Maximum number of Sounds - frequency and time.  Ensure to keep this at the end
     };
 
     [StructLayout( LayoutKind.Sequential, Pack = 1 )]

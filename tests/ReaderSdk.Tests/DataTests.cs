@@ -95,6 +95,21 @@ namespace ReaderSdk.Tests
         }
 
         [Fact]
+        public void AStringTheDataCallbackChangesIsCopiedBackWithinItsBuffer()
+        {
+            using (var lReader = new StandIn())
+            {
+                lReader.Initialise((t, d) => { var lKey = d as System.Text.StringBuilder; if (lKey != null) lKey.Clear().Append("L898"); });
+                lReader.Place("CD_BACKEY_CORRECTION.txt", "L898902C3");
+                Reader.ReadDocument();
+
+                object lKeyRead = null;
+                Assert.Equal(ErrorCode.NO_ERROR_OCCURRED, Reader.GetData(DataType.CD_BACKEY_CORRECTION, ref lKeyRead));
+                Assert.Equal("L898", lKeyRead.ToString());
+            }
+        }
+
+        [Fact]
         public void OnlyTheItemsTheDataToSendAsksForAreHandedOver()
         {
             using (var lReader = new StandIn())

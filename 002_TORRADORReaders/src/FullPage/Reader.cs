@@ -1231,12 +1231,14 @@ namespace TORRADOR.Readers.FullPage
                 object rdata = MarshalReaderData(aDataType, aDataLen, aDataPtr);
                 realDataCallback(aDataType, rdata);
 
-                // Copy a string the callback may have changed back into the native buffer
+                // Copy a string the callback may have changed back into the native buffer, cut or
+                // padded with terminators to the buffer's length
                 if (rdata is StringBuilder)
                 {
                     StringBuilder result = (StringBuilder)rdata;
                     ASCIIEncoding ae = new ASCIIEncoding();
                     byte[] data = ae.GetBytes(result.ToString());
+                    Array.Resize(ref data, aDataLen);
                     Marshal.Copy(data, 0, aDataPtr, data.Length);
                 }
             }

@@ -54,12 +54,8 @@ namespace TORRADOR.Readers.Interop
 
 		internal static byte[] StringToAnsi(string aOriginal)
 		{
-			byte[] lBytes = new byte[aOriginal.Length+1];
-			for (int i = 0; i < aOriginal.Length; i++)
-			{
-				lBytes[i] = (byte)aOriginal[i];
-			}
-			lBytes[aOriginal.Length] = 0;
+			// The system's ANSI code page, which Marshal.PtrToStringAnsi reads back
+			byte[] lBytes = Encoding.Default.GetBytes(aOriginal + "\0");
 			return lBytes;
 		}
 
