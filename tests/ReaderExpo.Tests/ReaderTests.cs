@@ -54,7 +54,7 @@ namespace ReaderExpo.Tests
             {
                 prProgram.Read("CD_CODELINE.txt", "P<UTOCODELINE", "CD_IMAGEVIS.png", ProgramFixture.Sample("CD_IMAGEVIS.png"));
 
-                // The index moves on once per panel manager at the start of the document's data.
+                // The index moves on once at the start of the document's data.
                 Assert.Equal(5, prProgram.On(() => prProgram.Form.Settings.Get(ConfigSetting.LastSaveImagesIndex)));
                 var lConfig = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
                 Assert.Equal("5", lConfig.AppSettings.Settings["LastSaveImagesIndex"].Value); // where the next start reads it

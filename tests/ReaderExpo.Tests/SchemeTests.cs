@@ -86,6 +86,34 @@ namespace ReaderExpo.Tests
         }
 
         [Fact]
+        public void SchemeWhoseOnlyGroupIsNamedApartIsShownSavedAndCleared()
+        {
+            try
+            {
+                prProgram.On(() =>
+                {
+                    // Its group stores no sizes yet.
+                    var lGroup = new PanelDetails("Front", new List<EnumContainer> { Panel(PanelType.Codeline) }, new List<Point> { new Point(5, 5) }, new List<Size>());
+                    Schemes.AddScheme(new Scheme("Single", "", new List<PanelDetails> { lGroup }, Keys.F4, new List<EnumContainer>(), new List<string>(), true));
+                    Assert.True(Schemes.ShowScheme("Single"));
+                    Assert.Equal(new[] { "Codeline" }, prProgram.Core.PanelManager["Front"].ActivePanels.Select(p => p.EnumValue));
+
+                    FloatingPanel lCodeline = prProgram.Core.PanelManager["Front"].GetPanel(Panel(PanelType.Codeline));
+                    Schemes.SaveSchemes();
+                    Assert.Equal(new[] { lCodeline.Size }, lGroup.PanelSizes);
+
+                    lCodeline.SubCaption = "0.1 Seconds";
+                    Schemes.ClearContentOnActiveScheme();
+                    Assert.Equal("", lCodeline.SubCaption);
+                });
+            }
+            finally
+            {
+                Revert();
+            }
+        }
+
+        [Fact]
         public void ExportedSchemesImportBackAndRemoveReplaceKeepTheList()
         {
             string lFile = Path.Combine(prProgram.Folder, "exported.xml");
@@ -100,6 +128,8 @@ namespace ReaderExpo.Tests
                     Assert.Equal(new[] { "Document" }, Schemes.SchemeNames);
 
                     Schemes.ImportSchemes(lFile);
+                    Assert.Equal(new[] { "Document", "Codeline only" }, Schemes.SchemeNames);
+                    Schemes.ImportSchemes(Path.Combine(prProgram.Folder, "missing.xml"));
                     Assert.Equal(new[] { "Document", "Codeline only" }, Schemes.SchemeNames);
                     Assert.Equal(Keys.F3, Schemes.GetScheme("Codeline only").Hotkey);
                     Assert.Equal(new Point(1, 2), Schemes.GetScheme("Codeline only").PanelDetails[0].PanelPositions[0]);
@@ -148,7 +178,8 @@ namespace ReaderExpo.Tests
         public void Version1_2SchemeFileIsUpgradedTo1_3WhenLoaded()
         {
             string lUser = Path.Combine(prProgram.Folder, "config", "UserSchemes.xml");
-            string lTemplate = File.ReadAllText(Path.Combine(prProgram.Folder, "config", "DefaultSchemes.xml"));
+            string lTemplatePath = Path.Combine(prProgram.Folder, "config", "DefaultSchemes.xml");
+            string lTemplate = File.ReadAllText(lTemplatePath);
             File.WriteAllText(lUser, lTemplate.Replace("<Minor>3</Minor>", "<Minor>2</Minor>").Replace("<puName>Document</puName>", "<puName>Barcodes</puName>"));
             try
             {
@@ -158,9 +189,19 @@ namespace ReaderExpo.Tests
                 string lUpgraded = File.ReadAllText(lUser);
                 Assert.Contains("<Minor>3</Minor>", lUpgraded);
                 Assert.DoesNotContain("<Minor>2</Minor>", lUpgraded);
+
+                // With no user file, a 1.2 template is upgraded into the user file and left as it is.
+                File.Delete(lUser);
+                File.WriteAllText(lTemplatePath, lTemplate.Replace("<Minor>3</Minor>", "<Minor>2</Minor>").Replace("<puName>Document</puName>", "<puName>Template</puName>"));
+                prProgram.On(() => Schemes.LoadSchemes(false));
+
+                Assert.Equal(new[] { "Template" }, prProgram.On(() => Schemes.SchemeNames));
+                Assert.Contains("<Minor>3</Minor>", File.ReadAllText(lUser));
+                Assert.Contains("<Minor>2</Minor>", File.ReadAllText(lTemplatePath));
             }
             finally
             {
+                File.WriteAllText(lTemplatePath, lTemplate);
                 Revert();
             }
         }

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.ComponentModel.Design;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using ReaderExpoCore.Source.FloatingDialogue;
 using ReaderExpoCore.Source.FloatingWindow;
@@ -52,14 +54,50 @@ namespace ReaderExpo.Tests
                     lManager.DeactivateAllFloatingWindows();
                     Assert.False(lWindow.Visible);
                     Assert.Empty(lContainer.Controls);
+                    lManager.ActivateFloatingWindow(7);
+                });
+                ProgramFixture.Until(() => prProgram.On(() => lWindow.Visible));
+                prProgram.On(() =>
+                {
+                    // A resize drag on the frame's corner that the pointer leaves ends, and the content shows again.
+                    var lFrame = (Panel)typeof(FloatingWindow).GetField("Main", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lWindow);
+                    var lCorner = new MouseEventArgs(MouseButtons.Left, 1, lFrame.Width - 1, lFrame.Height - 1, 0);
+                    Raise(lFrame, "OnMouseMove", lCorner);
+                    Raise(lFrame, "OnMouseDown", lCorner);
+                    Assert.False(lWindow.ContentContainer.Visible);
+                    Raise(lFrame, "OnMouseLeave", EventArgs.Empty);
+                    Assert.True(lWindow.ContentContainer.Visible);
+
+                    // Removed while active, it is taken out of the container too.
                     lManager.RemoveFloatingWindow(7);
                     Assert.False(lManager.HasFloatingWindow(7));
+                    Assert.Empty(lContainer.Controls);
                 });
             }
             finally
             {
                 prProgram.On(() => prProgram.Form.Controls.Remove(lContainer));
             }
+        }
+
+        private static void Raise(Control aControl, string aEvent, EventArgs aArgs)
+        {
+            typeof(Control).GetMethod(aEvent, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(aControl, new object[] { aArgs });
+        }
+
+        [Fact]
+        public void FloatingWindowOpensInTheDesignerWithItsContentAndHeaderAreas()
+        {
+            prProgram.On(() =>
+            {
+                using (var lSurface = new DesignSurface())
+                {
+                    lSurface.BeginLoad(typeof(Form));
+                    var lHost = (IDesignerHost)lSurface.GetService(typeof(IDesignerHost));
+                    var lWindow = lHost.CreateComponent(typeof(FloatingWindow));
+                    Assert.IsType<ContentAreaDesigner>(lHost.GetDesigner(lWindow));
+                }
+            });
         }
 
         [Fact]
@@ -69,7 +107,8 @@ namespace ReaderExpo.Tests
             prProgram.On(() =>
             {
                 FloatingDialogueManager lDialogues = prProgram.Core.DialogueManager;
-                var lDialogue = new FloatingDialogue(lID, "Settings", Capability.None);
+                var lDialogue = new FloatingDialogue(lID, "Settings", Capability.ShowSubCaption);
+                Assert.Equal(Capability.ShowSubCaption, lDialogue.Capabilities);
                 lDialogues.AddDialogue(lDialogue);
                 lDialogues.ActivateDialogue(lID);
 

@@ -15,8 +15,8 @@ namespace ReaderExpoCore.Source.FloatingPanel
     public sealed class FloatingPanelManager
     {
         /// <summary>
-        /// Holds panels in the order they were activated. Activating the same panel twice adds its
-        /// ID twice, so it would then get each event twice.
+        /// Holds panels in the order they were activated. Activating a panel that is already active
+        /// does nothing, so each panel gets each event once.
         /// </summary>
         private List<EnumContainer> prActivePanels;
         private FloatingWindowManager prWindowMgr;
@@ -140,6 +140,7 @@ namespace ReaderExpoCore.Source.FloatingPanel
 
         public void RemovePanel(EnumContainer UniqueID)
         {
+            DeactivatePanel(UniqueID);
             if (prPanelIDs.Contains(UniqueID))
             {
                 prPanelIDs.Remove(UniqueID);
@@ -153,13 +154,14 @@ namespace ReaderExpoCore.Source.FloatingPanel
         }
 
         /// <summary>
-        /// panelName is not used here. Unknown IDs, or windows that are not panels, are dropped
-        /// silently.
+        /// panelName is not used here. Unknown IDs, windows that are not panels, or panels already
+        /// active are dropped silently.
         /// </summary>
         public void ActivatePanel(string panelName, EnumContainer aUniqueID, Point aPanelPosition, List<EnumContainer> aActiveParams)
         {
             bool lOK = true;
-            if (!lOK || !prWindowMgr.HasFloatingWindow((int)aUniqueID) || !(prWindowMgr.GetFloatingWindow((int)aUniqueID) is FloatingPanel))
+            if (!lOK || !prWindowMgr.HasFloatingWindow((int)aUniqueID) || !(prWindowMgr.GetFloatingWindow((int)aUniqueID) is FloatingPanel)
+                || prActivePanels.Contains(aUniqueID))
             {
                 lOK = false;
             }

@@ -13,8 +13,8 @@ namespace ReaderExpoCore.Source.FloatingWindow
 
             FloatingWindow lSubject = (FloatingWindow)aComponent;
 
-            EnableDesignMode(lSubject.ContentContainer, "FloatingWindow");
-            EnableDesignMode(lSubject.HeaderContainer, "FloatingWindow");
+            EnableDesignMode(lSubject.ContentContainer, "ContentContainer");
+            EnableDesignMode(lSubject.HeaderContainer, "HeaderContainer");
         }
 
     }

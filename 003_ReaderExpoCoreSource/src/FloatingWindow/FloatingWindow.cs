@@ -294,8 +294,14 @@ namespace ReaderExpoCore.Source.FloatingWindow {
 			// Shares its lock with FloatingWindow_Paint, so the buffer is never replaced while it
 			// is being rendered.
 			lock (this) {
+				// The buffer replaced and the Graphics it was made for are released.
+				if (this.prBufferedGraphics != null) {
+					this.prBufferedGraphics.Dispose();
+				}
 				this.prBufferedGraphicsMgr = BufferedGraphicsManager.Current;
-				this.prBufferedGraphics = this.prBufferedGraphicsMgr.Allocate(this.CreateGraphics(), this.DisplayRectangle);
+				using (Graphics lGraphics = this.CreateGraphics()) {
+					this.prBufferedGraphics = this.prBufferedGraphicsMgr.Allocate(lGraphics, this.DisplayRectangle);
+				}
 				this.prBufferedGraphics.Graphics.TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
 				this.DrawWindow(this.prBufferedGraphics.Graphics, resetWidth, resetHeight);
 			}
@@ -429,12 +435,14 @@ namespace ReaderExpoCore.Source.FloatingWindow {
 
 
 		/// <summary>
-		/// Leaving Main clears both resize flags and resets the cursor.
+		/// Leaving Main clears both resize flags, ending a resize drag, and resets the cursor.
 		/// </summary>
 		private void Main_MouseLeave(object sender, EventArgs e) {
 			this.Cursor = Cursors.Default;
 			this.prResizeAvailable = false;
-			this.prResizeActive = false;
+			if (this.prResizeActive) {
+				this.EndResizeDrag();
+			}
 		}
 
 
@@ -556,6 +564,7 @@ namespace ReaderExpoCore.Source.FloatingWindow {
 				this.prResizeAvailable = true;
 			}
 			else {
+				this.Cursor = Cursors.Default;
 				this.prResizeAvailable = false;
 			}
 		}
@@ -676,7 +685,7 @@ namespace ReaderExpoCore.Source.FloatingWindow {
 
 						if (shiftY != 0) {
 							// Width calculated from height
-							if (newHeight + shiftY < MinWidth) {
+							if (newHeight + shiftY < this.CalculateHeightFromWidth(MinWidth)) {
 								// Stop the window further decreasing in size
 								newWidth = MinWidth;
 								newHeight = this.CalculateHeightFromWidth(newWidth);

@@ -38,14 +38,23 @@ namespace ReaderExpoCore.Source.FloatingWindow
         public Panel ContainerPanel
         {
             get { return prContainerPanel; }
-            set { prContainerPanel = value; }
+            set
+            {
+                // Resize events and the active windows move to the new container.
+                prContainerPanel.Resize -= new System.EventHandler(ContainerPanel_Resize);
+                prContainerPanel = value;
+                prContainerPanel.Resize += new System.EventHandler(ContainerPanel_Resize);
+                foreach (int lUniqueID in prActiveWindows)
+                {
+                    prContainerPanel.Controls.Add(prWindows[lUniqueID]);
+                }
+            }
         }
 
         public void AddFloatingWindow(FloatingWindow aControl)
         {
-            // Re-adding an ID replaces the old window and marks it inactive, but does not take the
-            // old control out of the container.
-            prActiveWindows.Remove(aControl.UniqueID);
+            // Re-adding an ID replaces the old window, deactivated and taken out of the container.
+            DeactivateFloatingWindow(aControl.UniqueID);
             prWindows.Remove(aControl.UniqueID);
             prZOrderPriority[aControl.UniqueID] = ZOrderPriority.Normal;
             prWindows[aControl.UniqueID] = aControl;
@@ -53,7 +62,7 @@ namespace ReaderExpoCore.Source.FloatingWindow
 
         public void AddFloatingWindow(FloatingWindow aWindow, ZOrderPriority aZOrderPriority)
         {
-            prActiveWindows.Remove(aWindow.UniqueID);
+            DeactivateFloatingWindow(aWindow.UniqueID);
             prWindows.Remove(aWindow.UniqueID);
             prZOrderPriority[aWindow.UniqueID] = aZOrderPriority;
             prWindows[aWindow.UniqueID] = aWindow;
@@ -61,7 +70,7 @@ namespace ReaderExpoCore.Source.FloatingWindow
 
         public void RemoveFloatingWindow(int aUniqueID)
         {
-            prActiveWindows.Remove(aUniqueID);
+            DeactivateFloatingWindow(aUniqueID);
             prWindows.Remove(aUniqueID);
             prZOrderPriority.Remove(aUniqueID);
         }
@@ -84,9 +93,9 @@ namespace ReaderExpoCore.Source.FloatingWindow
                 // so the window can first lay out inside the container.
                 WindowTimer lTimer = new WindowTimer(aUniqueID);
                 lTimer.Interval = 10;
-                lTimer.Enabled = true;
                 lTimer.AutoReset = false;
                 lTimer.Elapsed += new ElapsedEventHandler(DoActivationHelper);
+                lTimer.Enabled = true;
                 GC.KeepAlive(lTimer);
             }
         }
@@ -114,9 +123,10 @@ namespace ReaderExpoCore.Source.FloatingWindow
             {
                 WindowTimer lTimer = aSender as WindowTimer;
                 lTimer.Enabled = false;
-                // The window may have been removed during the delay, in which case activation is
-                // skipped.
-                if (prWindows.ContainsKey(lTimer.UniqueID))
+                lTimer.Dispose();
+                // The window may have been removed or deactivated during the delay, in which case
+                // activation is skipped.
+                if (prActiveWindows.Contains(lTimer.UniqueID))
                 {
                     bool lOK = true;
                     try

@@ -194,7 +194,8 @@ namespace ReaderExpoCore.Source.Reader
                 // start-up check in EventCallback.
                 this.SendReaderStatus(ReaderState.Initialising);
 
-                // attach to power state change events
+                // attach to power state change events, once
+                SystemEvents.PowerModeChanged -= OnPowerModeChanged;
                 SystemEvents.PowerModeChanged += OnPowerModeChanged;
 
                 // set the reader to asleep
@@ -229,6 +230,7 @@ namespace ReaderExpoCore.Source.Reader
             {
                 Reader.Shutdown(); 
                 ErrorManager.Instance.ErrorEvent -= ErrorEventHandler;
+                SystemEvents.PowerModeChanged -= OnPowerModeChanged;
 
                 // Set after shutdown so that callbacks still arriving are dropped by their
                 // prIsDestructing checks.
@@ -406,7 +408,7 @@ namespace ReaderExpoCore.Source.Reader
         /// Fetches the current settings and lets each queued callback edit the same struct by ref,
         /// in the order they were enqueued. It then sends the result with one UpdateSettings call
         /// and fires OnSettingsCommitted on success. Returns false when destructing, after a
-        /// serious error, or when UpdateSettings fails.
+        /// serious error, or when GetSettings or UpdateSettings fails.
         /// </summary>
         public bool CommitSettingChanges()
         {
@@ -428,9 +430,11 @@ namespace ReaderExpoCore.Source.Reader
                 // Starting from the reader's live settings means fields that no callback touches
                 // keep their current values.
                 var lErr = Reader.GetSettings(out lSettings);
+                // Settings that could not be read are not edited or sent; the queue is kept.
+                lSuccess = lErr == ErrorCode.NO_ERROR_OCCURRED;
 
                 // process any config changes
-                while (prSettingsChangeQueue.Count > 0)
+                while (lSuccess && prSettingsChangeQueue.Count > 0)
                 {
                     // The queue is emptied before the update, so if UpdateSettings fails these
                     // edits are not retried.
@@ -441,8 +445,11 @@ namespace ReaderExpoCore.Source.Reader
                 }
 
                 // update the reader settings
-                lErr = Reader.UpdateSettings(lSettings);
-                lSuccess = lErr == ErrorCode.NO_ERROR_OCCURRED;
+                if (lSuccess)
+                {
+                    lErr = Reader.UpdateSettings(lSettings);
+                    lSuccess = lErr == ErrorCode.NO_ERROR_OCCURRED;
+                }
 
                 if (lSuccess && this.OnSettingsCommitted != null)
                 {
@@ -659,16 +666,16 @@ namespace ReaderExpoCore.Source.Reader
                         foreach (var kvp in CoreManager.Instance.PanelManager)
                         {
                             kvp.Value.OnStartOfDocumentData();
+                        }
 
-                            // increment the image index
-                            if ((SaveImages)lCM.GetConfig(ConfigSetting.SaveImages) == SaveImages.SaveAll)
-                            {
-                                // This runs once per panel when the configured mode is SaveAll.
-                                // For example, with two panels and index 4 the index becomes 6
-                                // before this document's data arrives, and the SaveIterative
-                                // methods then prefix its files with 006.
-                                lCM.SetConfig(ConfigSetting.LastSaveImagesIndex, (int)lCM.GetConfig(ConfigSetting.LastSaveImagesIndex) + 1);
-                            }
+                        // increment the image index
+                        if ((SaveImages)lCM.GetConfig(ConfigSetting.SaveImages) == SaveImages.SaveAll)
+                        {
+                            // This runs once per document when the configured mode is SaveAll.
+                            // For example, index 4 becomes 5 before this document's data
+                            // arrives, and the SaveIterative methods then prefix its files with
+                            // 005.
+                            lCM.SetConfig(ConfigSetting.LastSaveImagesIndex, (int)lCM.GetConfig(ConfigSetting.LastSaveImagesIndex) + 1);
                         }
                     }
                     break;
@@ -817,11 +824,12 @@ namespace ReaderExpoCore.Source.Reader
                     // stream's length so the whole file is read in one call.
                     if ((lSourceStream = lOpenFileDialog.OpenFile()) != null)
                     {
-                        // Read the contents of the file into a stream
-                        aCertBuffer = new byte[lSourceStream.Length];
-                        lSourceStream.Read(aCertBuffer, 0, aCertBuffer.Length);
-
-                        lSourceStream.Close();
+                        using (lSourceStream)
+                        {
+                            // Read the contents of the file into a stream
+                            aCertBuffer = new byte[lSourceStream.Length];
+                            lSourceStream.Read(aCertBuffer, 0, aCertBuffer.Length);
+                        }
 
                         lFoundCert = true;
                     }
@@ -834,6 +842,7 @@ namespace ReaderExpoCore.Source.Reader
                 }
             }
 
+            lOpenFileDialog.Dispose();
             return lFoundCert;
         } // CertificateCallback
 
@@ -1128,7 +1137,10 @@ namespace ReaderExpoCore.Source.Reader
                     // byte array.
                     if (aDataType == DataType.CD_SCDG2_PHOTO)
                     {
-                        SaveLastImage(lTempFileName, Utilities.ConvertBitmap(aData as byte[]));
+                        using (Bitmap lPhoto = Utilities.ConvertBitmap(aData as byte[]))
+                        {
+                            SaveLastImage(lTempFileName, lPhoto);
+                        }
                         return;
                     }
 
@@ -1141,7 +1153,10 @@ namespace ReaderExpoCore.Source.Reader
                     // SC2 Photo is a raw jpeg but we want a Bitmap
                     if (aDataType == DataType.CD_SCDG2_PHOTO)
                     {
-                        SaveIterativeImage(lTempFileName, Utilities.ConvertBitmap(aData as byte[]));
+                        using (Bitmap lPhoto = Utilities.ConvertBitmap(aData as byte[]))
+                        {
+                            SaveIterativeImage(lTempFileName, lPhoto);
+                        }
                         return;
                     }
 
@@ -1406,12 +1421,12 @@ namespace ReaderExpoCore.Source.Reader
                             break;
                         default:
                             // suspend the reader so it's responsive when we come back
-                            Reader.SetState(TORRADOR.Readers.FullPage.ReaderState.READER_SUSPENDED, true);
+                            var lErr = Reader.SetState(TORRADOR.Readers.FullPage.ReaderState.READER_SUSPENDED, true);
 
                             // Polls every 10 ms until the SDK reports a state different from the
                             // one captured. This holds this handler until the reader has reacted
-                            // to the Suspended request.
-                            while (lState == prPreviousState)
+                            // to the Suspended request, unless the reader refused it.
+                            while (lErr == ErrorCode.NO_ERROR_OCCURRED && lState == prPreviousState)
                             {
                                 Thread.Sleep(10);
                                 lState = Reader.GetState();

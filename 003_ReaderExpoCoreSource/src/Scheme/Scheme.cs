@@ -471,12 +471,6 @@ namespace ReaderExpoCore.Source.Scheme
                             panelheight = panel.Height;
                         }
 
-                        // Get the largest possible height for row placement.
-                        if (panelheight >= currMaxCurrRowHeight)
-                        {
-                            currMaxCurrRowHeight = panelheight;
-                        }
-
                         // Place the panel where it needs to be placed.
                         // If it exceeds our max placement width, start a new row.
                         if (currXPos > padding &&
@@ -486,6 +480,12 @@ namespace ReaderExpoCore.Source.Scheme
                             currXPos = padding;
                             currYPos += currMaxCurrRowHeight + padding;
                             // Reset row height.
+                            currMaxCurrRowHeight = panelheight;
+                        }
+
+                        // Get the largest possible height for row placement.
+                        if (panelheight >= currMaxCurrRowHeight)
+                        {
                             currMaxCurrRowHeight = panelheight;
                         }
 

@@ -355,16 +355,16 @@ namespace ReaderExpoCore.Source.Scheme
             }
             else // Only one panel in scheme
             {
-                // In this branch the managers are keyed by lScheme.Name. Lookups by
-                // PanelDetails.PanelName only find them when the single group's PanelName equals
-                // the scheme name.
-                CoreManager.Instance.FloatingWindowManager.Add( lScheme.Name,
+                // The managers are keyed by the single group's PanelName, as the lookups by
+                // PanelDetails.PanelName expect; a scheme with no group keys them by its name.
+                String lName = lScheme.PanelDetails.Count > 0 ? lScheme.PanelDetails[0].PanelName : lScheme.Name;
+                CoreManager.Instance.FloatingWindowManager.Add( lName,
                         new FloatingWindowManager( CoreManager.Instance.ContainerPanel ) );
 
                 // Create a new FloatingPanelManager for each container. The container's
                 // window manager uses the current container window manager.
-                CoreManager.Instance.PanelManager.Add( lScheme.Name,
-                        new FloatingPanelManager(CoreManager.Instance.FloatingWindowManager[lScheme.Name]) );
+                CoreManager.Instance.PanelManager.Add( lName,
+                        new FloatingPanelManager(CoreManager.Instance.FloatingWindowManager[lName]) );
             }
 
             // Inform the UI to subscribe new form to shortcuts etc.
@@ -460,9 +460,8 @@ namespace ReaderExpoCore.Source.Scheme
                     // For each panel update its position in the current scheme.
                     PanelDetails lPanelDetails = GetActiveScheme().GetPanelDetailsByName(kvp.Key);
 
-                    // This indexes PanelPositions and PanelSizes by i, which relies on both being
-                    // at least as long as PanelIDs. HandleSchemeChange pads positions but not
-                    // sizes.
+                    // This indexes PanelPositions and PanelSizes by i. HandleSchemeChange pads
+                    // positions to the length of PanelIDs; sizes are padded below.
                     for (int i = 0; i < lPanelDetails.PanelIDs.Count; i++)
                     {
                         FloatingPanel.FloatingPanel lPanel = kvp.Value.GetPanel(lPanelDetails.PanelIDs[i]);
@@ -480,6 +479,8 @@ namespace ReaderExpoCore.Source.Scheme
                             // keep whatever size the scheme already held.
                             if ((lPanel.Capabilities & Capability.Resizable) != 0)
                             {
+                                while (lPanelDetails.PanelSizes.Count <= i)
+                                    lPanelDetails.PanelSizes.Add( new Size( lPanel.Width, lPanel.Height ) );
                                 lPanelDetails.PanelSizes[i] = new Size( lPanel.Width, lPanel.Height );
                             }
                         }
@@ -531,6 +532,14 @@ namespace ReaderExpoCore.Source.Scheme
         /// <param name="aPath"> The path of the file to import. </param>
         public void ImportSchemes( String aPath )
         {
+            // A missing file is reported and the schemes stay as they are.
+            if (!File.Exists(aPath))
+            {
+                ErrorManager.Instance.FireError( MessageLevel.Warning,
+                                                 String.Format("Could not import schemes from {0}.", aPath),
+                                                 null );
+                return;
+            }
             DeserialiseSchemes( aPath, false );
         }
 
@@ -590,8 +599,7 @@ namespace ReaderExpoCore.Source.Scheme
                 {
                     foreach (EnumContainer panel in pd.PanelIDs)
                     {
-                        // This indexer throws if the active scheme names a group with no panel
-                        // manager. A single-panel scheme keyed by scheme name is an example.
+                        // Every group of the active scheme has a panel manager under its name.
                         FloatingPanelManager lPanelManager = CoreManager.Instance.PanelManager[pd.PanelName];
                         if (lPanelManager.HasPanel(panel))
                         {
@@ -1039,12 +1047,15 @@ namespace ReaderExpoCore.Source.Scheme
                 }
                 else if (lNum.CompareTo( new VersionNumber( 1, 1 ) ) == 0)
                 {
+                    // The template is upgraded as a copy at the user path.
+                    File.Copy( lePath, aPath, true );
                     // If the 1.1 file was upgraded to 1.2, upgrade 1.2 to 1.3
                     if (Upgrade1_1_to1_2( aPath, lSchemes ))
                         Upgrade1_2_to1_3( aPath, lSchemes );
                 }
                 else if (lNum.CompareTo( new VersionNumber( 1, 2 ) ) == 0)
                 {
+                    File.Copy( lePath, aPath, true );
                     Upgrade1_2_to1_3( aPath, lSchemes );
                 }
                 else if (lNum.CompareTo( SchemesFileVersion ) == 0)

@@ -293,7 +293,7 @@ namespace ReaderExpoCore.Source.Utils
         }
 
         /// <summary>
-        /// Get an enum value from the corresponding string and store back to the EnumTypeString field.
+        /// Get an enum value from the corresponding string and store back to the EnumValue field.
         /// </summary>
         public void GetEnumValue()
         {
@@ -330,7 +330,7 @@ namespace ReaderExpoCore.Source.Utils
 
             if (retEnum != null)
             {
-                prEnumTypeString = retEnum.ToString();
+                prEnumValue = retEnum.ToString();
             }
         }
 

@@ -20,13 +20,18 @@ namespace ReaderExpoCore.Source.Scheme.Serialiser
         public void SerialiseSchemes(SchemeContainer aSchemeContainer)
         {
             // FileMode.Create truncates an existing file, so a failed Serialize can leave a
-            // partial file behind. The stream is not closed if Serialize throws.
+            // partial file behind. The stream is closed either way.
             Stream tStream = File.Open(prFileLocation, FileMode.Create);
-            XmlSerializer tXmlSerializer = new XmlSerializer(aSchemeContainer.GetType());
+            try
+            {
+                XmlSerializer tXmlSerializer = new XmlSerializer(aSchemeContainer.GetType());
 
-            tXmlSerializer.Serialize(tStream, aSchemeContainer);
-
-            tStream.Close();
+                tXmlSerializer.Serialize(tStream, aSchemeContainer);
+            }
+            finally
+            {
+                tStream.Close();
+            }
 
             return;
         }
