@@ -211,6 +211,11 @@ namespace TORRADOR.Readers.Interop
 			catch (Exception lExcp)
 			{
 				Reader.LogMessage(1, -1, "Marshaller.cs PtrToBitmap() - ", lExcp.Message);
+				if (lBitmap != null)
+				{
+					lBitmap.Dispose();
+					lBitmap = null;
+				}
 			}
 			if (lTmpHold != null)
 			{
