@@ -1,6 +1,6 @@
 /*
  * Stand-in for the reader device's high level library, libTORRADORReaderHighLevelAPI.so (also loaded
- * for 001's "RTE8000HighLevelAPI.Dll" through a Mono dllmap). It is not the device's software: it
+ * for the RTE8000 wrapper's "RTE8000HighLevelAPI.Dll" through a Mono dllmap). It is not the device's software: it
  * keeps the reader's state, settings, plugins and log, and reads the documents placed in the reader
  * folder (see standin.h). While the reader is enabled, or when asked to read, a document is read on
  * the stand-in's own thread: it raises document on window, start of document data, one data

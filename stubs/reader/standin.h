@@ -6,8 +6,8 @@
  * CD_IMAGEVIS.bmp, ...). The high level library keeps the reader's state and reads documents; the
  * low level library answers from the same state and the same document folder.
  *
- * Two API generations use the same entry points: FullPage (part 002, the default) and RTE8000
- * (part 001, when TORRADOR_READER_API=RTE8000 at Initialise). They differ in the numbering of data
+ * Two API generations use the same entry points: FullPage (the default) and RTE8000
+ * (when TORRADOR_READER_API=RTE8000 at Initialise). They differ in the numbering of data
  * types and error codes, in the settings layout and in the certificate callback.
  */
 #ifndef STANDIN_H

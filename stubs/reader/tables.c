@@ -1,7 +1,7 @@
 /*
  * Stand-in for the reader device's native libraries (not the device's own software): the names of
  * the data types and error codes of the two API generations the wrappers were written against, as
- * their C# enums list them (FullPage: part 002, RTE8000: part 001). The index is the value.
+ * their C# enums list them (FullPage: TORRADOR.Readers/FullPage, RTE8000: TORRADOR.Readers/RTE8000). The index is the value.
  */
 #include "standin.h"
 

@@ -13,7 +13,7 @@ using Authentication = RTE8000.Authentication;
 
 namespace ReaderSdk.Tests
 {
-    /// <summary> Part 001's wrapper, against the stand-in answering the RTE8000 generation. </summary>
+    /// <summary> The RTE8000 wrapper, against the stand-in answering the RTE8000 generation. </summary>
     public class Rte8000Tests
     {
         private readonly List<string> prData = new List<string>();
