@@ -81,7 +81,7 @@ namespace RTE8000
             {
                 if (prImageCallback != null)
                 {
-                    Bitmap scope = null;
+                    Bitmap snippet1 = null;
                     byte[] buffer;
                     Stream mapStream;
                     if (aSnippet1Len > 0)
@@ -91,10 +91,10 @@ namespace RTE8000
                         mapStream = new MemoryStream();
                         mapStream.Write(buffer, 0, aSnippet1Len);
                         mapStream.Seek(0, SeekOrigin.Begin);
-                        scope = new Bitmap(mapStream);
+                        snippet1 = new Bitmap(mapStream);
                     }
 
-                    Bitmap scope2 = null;
+                    Bitmap snippet2 = null;
                     if (aSnippet2Len > 0)
                     {
                         buffer = new byte[aSnippet2Len];
@@ -102,9 +102,9 @@ namespace RTE8000
                         mapStream = new MemoryStream();
                         mapStream.Write(buffer, 0, aSnippet2Len);
                         mapStream.Seek(0, SeekOrigin.Begin);
-                        scope2 = new Bitmap(mapStream);
+                        snippet2 = new Bitmap(mapStream);
                     }
-                    prImageCallback(aDataItem, scope, aThresh1, scope2, aThresh2);
+                    prImageCallback(aDataItem, snippet1, aThresh1, snippet2, aThresh2);
                 }
             }
             catch (Exception)

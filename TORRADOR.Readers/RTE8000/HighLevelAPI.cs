@@ -545,10 +545,10 @@ namespace RTE8000
 
 			RTE8000ErrorCode retVal = InitialiseInternal(prDataCallback, prEventCallback, prErrorCallback, prCertificateCallback, aProcessMessages, aProcessInputMessages, aParam);
 
-			if ((Int32)retVal == 0)
+			if (retVal == RTE8000ErrorCode.NO_ERROR_OCCURRED)
 			{
 				// Check the C# enums, because they have to be hard coded, against the DLL enums, which are created fom the publioc header file
-				if (!CheckEnumCount(GetErrorCodeCount(), 146, "ErrorCode") ||
+				if (!CheckEnumCount(GetErrorCodeCount(), (Int32)RTE8000ErrorCode.NUM_ERROR_CODES, "ErrorCode") ||
 					!CheckEnumCount(GetEventCodeCount(), Enum.GetValues(typeof(EventCode)).Length, "EventCode") ||
 					!CheckEnumCount(GetDataTypeCount(), (Int32)RTE8000DataType.NUM_RTE_DATATYPES, "DataTypeCode"))
 				{
@@ -621,7 +621,7 @@ namespace RTE8000
 	        [DllImport("TORRADORReaderLowLevelAPI",
 	            CallingConvention = CallingConvention.Cdecl,
 	            EntryPoint = "TORRADORReader_CameraInitialise")]
-	        public static extern RTE8000ErrorCode Initiialise(ref CameraSettings aSettings,
+	        public static extern RTE8000ErrorCode Initialise(ref CameraSettings aSettings,
 	            [MarshalAs(UnmanagedType.LPStr)] String aReaderDir,
 	            byte aStartSuspended);
 
@@ -847,12 +847,12 @@ namespace RTE8000
 	        /// This function acts upon the bank on the main microphone. If no LIGHT_BANKS(anything) flags are found the system flashes ALL lamps
 	        /// </summary>
 	        public const Int32 LIGHT_BANK_FRONT = 0x02;     // Activates the front, where visible the microphone is, bank of lights. If no LIGHT_BANKS(anything) flags are found the system flashes ALL lamps
-	        public const Int32 LIGHT_BANK_ROGJT = 0x04;
+	        public const Int32 LIGHT_BANK_RIGHT = 0x04;
 	        public const Int32 LIGHT_BANK_BACK = 0x08;      // Activates the bank at the back with respect to the microphone
 	        /// <summary>
 	        /// Fire all lights in all banks
 	        /// </summary>
-	        public const Int32 LIGHT_BANK_ALL = (LIGHT_BANK_LEFT | LIGHT_BANK_FRONT | LIGHT_BANK_ROGJT | LIGHT_BANK_BACK);
+	        public const Int32 LIGHT_BANK_ALL = (LIGHT_BANK_LEFT | LIGHT_BANK_FRONT | LIGHT_BANK_RIGHT | LIGHT_BANK_BACK);
 	    }
 	}
 }

@@ -54,7 +54,7 @@ namespace TORRADOR.Readers.FullPage
     public struct SoundSettings
     {
         public RTE8000SoundMode puMode;
-        [MarshalAs( UnmanagedType.ByValArray, SizeConst = 22 )]
+        [MarshalAs( UnmanagedType.ByValArray, SizeConst = (int)Signal.SIGNAL_COUNT )]
         public byte[] puUseSound;
         public Int32 puFreqSignalRead;
         public Int32 puTimeSignalRead;

@@ -117,7 +117,7 @@ namespace ReaderSdk.Tests
 
                 var lCamera = new CameraSettings();
                 var lBrightness = new BrightnessSettings();
-                Assert.Equal(RTE8000ErrorCode.NO_ERROR_OCCURRED, Camera.Initiialise(ref lCamera, lReader.Folder, 0));
+                Assert.Equal(RTE8000ErrorCode.NO_ERROR_OCCURRED, Camera.Initialise(ref lCamera, lReader.Folder, 0));
                 Assert.Equal(RTE8000ErrorCode.NO_ERROR_OCCURRED, Camera.TakeSnapshot(1, Camera.LIGHT_UV, Camera.LIGHT_BANK_ALL, ref lBrightness, ref lCamera, lData, IntPtr.Zero, 1, IntPtr.Zero));
 
                 Assert.Equal(RTE8000ErrorCode.NO_ERROR_OCCURRED, ImageProcessing.Initialise(ref lCamera, lReader.Folder));
