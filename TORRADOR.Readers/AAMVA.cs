@@ -15,11 +15,11 @@ namespace TORRADOR.Readers
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct AAMVAHeader
     {
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 6)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_FILE_TYPE_LENGTH)]
         public string FileType;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 7)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_IIN_LENGTH)]
         public string IIN;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string IssuerName;
         public int Version;
         public int JurisdictionVersion;
@@ -28,44 +28,44 @@ namespace TORRADOR.Readers
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct AAMVADataItem
     {
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 4)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_DATA_ID_LENGTH)]
         public string ID;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string Name;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string Value;
     }
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct AAMVAParsedData
     {
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string LicenceNumber;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string FullName;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string Surname;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string Forename;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string MiddleName;
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 4)]
         public string NameSuffix;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string GivenNames;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 8)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_SEX_FIELD_LENGTH)]
         public string Sex;
         public byte ShortSex;
         public Date DateOfBirth;
         public Date IssueDate;
         public Date ExpiryDate;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string AddressStreet;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string AddressCity;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string AddressState;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 3000)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.AAMVA_MAX_BUFFER_LENGTH)]
         public string AddressPostalCode;
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 4)]
         public string AddressCountry;

@@ -121,9 +121,9 @@ namespace TORRADOR.Readers.FullPage
             ErrorCode result = ErrorCode.NO_ERROR_OCCURRED;
 
             //// verify enum sizes between driver and host
-            if (Marshaller.CheckEnumCount(HighLevelAPI.GetErrorCodeCount(), 192, "ErrorCode")
+            if (Marshaller.CheckEnumCount(HighLevelAPI.GetErrorCodeCount(), (int)ErrorCode.NUM_ERROR_CODES, "ErrorCode")
             && Marshaller.CheckEnumCount(HighLevelAPI.GetEventCodeCount(), System.Enum.GetValues(typeof(EventCode)).Length, "EventCode")
-            && Marshaller.CheckEnumCount(HighLevelAPI.GetDataTypeCount(), 96, "DataTypeCode")
+            && Marshaller.CheckEnumCount(HighLevelAPI.GetDataTypeCount(), (int)DataType.NUM_RTE_DATATYPES, "DataTypeCode")
             )
             {
                 // all ok
@@ -602,17 +602,17 @@ namespace TORRADOR.Readers.FullPage
         /// <returns></returns>
         public static ErrorCode GetPluginName(ref string aPluginName, int aPluginIndex)
         {
-                StringBuilder isopull = new StringBuilder(); //only provide a single string result, so do not need to specifically pin this
+                StringBuilder pull = new StringBuilder(); //only provide a single string result, so do not need to specifically pin this
                 int length = 0;
-                ErrorCode result = HighLevelAPI.GetPluginName(isopull, ref length, aPluginIndex);
+                ErrorCode result = HighLevelAPI.GetPluginName(pull, ref length, aPluginIndex);
                 if (result == ErrorCode.ERROR_STRING_BUFFER_TOO_SMALL)
                 {
-                    isopull.Length = length+1;
-                    result = HighLevelAPI.GetPluginName(isopull, ref length, aPluginIndex);
+                    pull.Length = length+1;
+                    result = HighLevelAPI.GetPluginName(pull, ref length, aPluginIndex);
                 } //length parameter will not change for second attempt
             // now update the actual situation
             if (result == ErrorCode.NO_ERROR_OCCURRED)
-                aPluginName = isopull.ToString();
+                aPluginName = pull.ToString();
             
             return result;
         }
@@ -711,8 +711,8 @@ namespace TORRADOR.Readers.FullPage
         /// <returns></returns>
         public static ErrorCode GetLastError(ref ErrorCode aErrorCode, ref string aErrorMessage)
         {
-            StringBuilder aMessageBuffer;
-            int aMinBuffer = 0; // Important! Initialise to 0 to request minimum buffer length from library
+            StringBuilder messageBuffer;
+            int minBuffer = 0; // Important! Initialise to 0 to request minimum buffer length from library
             int buflength = 0;
 
             bool arecalling;
@@ -721,18 +721,18 @@ namespace TORRADOR.Readers.FullPage
             // repeat if we need to reallocate buffer and call driver again
             do
             {
-                aMessageBuffer = new StringBuilder(buflength);
+                messageBuffer = new StringBuilder(buflength);
                 arecalling = false;
 
-                rescode = HighLevelAPI.GetLastError(ref aErrorCode, aMessageBuffer, ref aMinBuffer);
+                rescode = HighLevelAPI.GetLastError(ref aErrorCode, messageBuffer, ref minBuffer);
                 if (rescode == ErrorCode.NO_ERROR_OCCURRED)
-                    aErrorMessage = aMessageBuffer.ToString();
+                    aErrorMessage = messageBuffer.ToString();
                 else if (rescode == ErrorCode.ERROR_STRING_BUFFER_TOO_SMALL)
                 {
                     // Repeat call only if the buflength actually increased (length finally chosen
                     // as "required length +1" )
-                    arecalling = (buflength < aMinBuffer);
-                    buflength = aMinBuffer + 1;
+                    arecalling = (buflength < minBuffer);
+                    buflength = minBuffer + 1;
                 }
             }
             while (arecalling); // repeat if length increased
@@ -1145,7 +1145,7 @@ namespace TORRADOR.Readers.FullPage
                 rtype = DataMarshalType.Float;
                 break;
             default:
-                    if ((int)aDataType >= 0x10000000)
+                    if (aDataType >= DataType.CD_PLUGIN)
                         rtype = DataMarshalType.PluginData;
                     else
                         rtype = DataMarshalType.Unknown;
@@ -1156,68 +1156,68 @@ namespace TORRADOR.Readers.FullPage
 
         private static object MarshalReaderData(DataType aDataType, int aDataLength, IntPtr aDataPtr)
         {
-            object aData = null;
+            object data = null;
 
             DataMarshalType dt = GetDataMarshalType(aDataType);
             switch (dt)
             {
                 case DataMarshalType.AsciiString:
-                    aData = Marshaller.PtrToAsciiString(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToAsciiString(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.Int32:
-                    aData = Marshaller.PtrToInt32(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToInt32(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.Float:
-                    aData = Marshaller.PtrToFloat(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToFloat(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.RawImage:
-                    aData = Marshaller.PtrToBitmap(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToBitmap(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.BinaryData:
-                    aData = Marshaller.PtrToByteArray(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToByteArray(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.FingerprintData:
-                    aData = Marshaller.PtrToFingerprintData(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToFingerprintData(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.PluginData:
-                    aData = Marshaller.PtrToPluginData(aDataPtr, aDataLength);                    
+                    data = Marshaller.PtrToPluginData(aDataPtr, aDataLength);                    
                     break;
                 case DataMarshalType.ValidationCode:
-                    aData = Marshaller.PtrToValidationCode(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToValidationCode(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.TriState:
-                    aData = Marshaller.PtrToTriState(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToTriState(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.AsciiStringBuilder:
-                    aData = Marshaller.PtrToAsciiStringBuilder(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToAsciiStringBuilder(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.CodelineData:
-                    aData = Marshaller.PtrToCodelineData(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToCodelineData(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.MsrData:
-                    aData = Marshaller.PtrToMsrData(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToMsrData(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.SwipeBarcodeData:
-                    aData = Marshaller.PtrToMsrData(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToMsrData(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.AAMVAData:
-                    aData = Marshaller.PtrToAAMVAData(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToAAMVAData(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.UHFTagID:
-                    aData = Marshaller.PtrToUHFTagIDData(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToUHFTagIDData(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.UHFMemoryData:
-                    aData = Marshaller.PtrToUHFTagMemoryData(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToUHFTagMemoryData(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.QAMeasurements:
-                    aData = Marshaller.PtrToQaCodelineMeasurements(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToQaCodelineMeasurements(aDataPtr, aDataLength);
                     break;
                 case DataMarshalType.Unknown:
                 default:
-                    aData = Marshaller.PtrToByteArray(aDataPtr, aDataLength);
+                    data = Marshaller.PtrToByteArray(aDataPtr, aDataLength);
                     break;
             }
-            return aData;
+            return data;
         }
 
         /// <summary>
@@ -1294,7 +1294,7 @@ namespace TORRADOR.Readers.FullPage
             TORRADOR.Readers.Modules.RF.CertType aCertType, 
             IntPtr aCertBuffer, ref int aCertBufferLen)
         {
-            bool notretrieved = false;
+            bool retrieved = false;
             if (realCertificateCallback != null)
             {
                 byte[] certData = null;
@@ -1302,23 +1302,23 @@ namespace TORRADOR.Readers.FullPage
                 byte[] certIdentifier = Marshaller.PtrToByteArray(aCertIdentifier, aCertIdentifierLen);
 
                 // may set certData to null
-                notretrieved = realCertificateCallback(certIdentifier, aCertType, out certData);
+                retrieved = realCertificateCallback(certIdentifier, aCertType, out certData);
                 // make copy of retrieved certificate, but only with IntPtr is not zero (otherwise simply
                 // a request for maximum buffer length)
-                if (notretrieved && aCertBuffer != IntPtr.Zero && certData != null && certData.Length <= aCertBufferLen)
+                if (retrieved && aCertBuffer != IntPtr.Zero && certData != null && certData.Length <= aCertBufferLen)
                 {
                     Marshal.Copy(certData, 0, aCertBuffer, certData.Length);
                 }
                 // out param
                 if (certData != null)
                 {
-                    if (notretrieved)
-                        notretrieved = aCertBufferLen >= certData.Length;
+                    if (retrieved)
+                        retrieved = aCertBufferLen >= certData.Length;
 
                     aCertBufferLen = certData.Length;
                 }
             }
-            return notretrieved;
+            return retrieved;
         }
 
         private static bool MarshalledSignRequestCallback(IntPtr aParam,

@@ -104,9 +104,7 @@ namespace TORRADOR.Readers.Modules
 		public static HardwareConfig GetHardwareConfig()
 		{
 			IntPtr Ptr = Interop.LowLevelAPI.GetHardwareConfig();
-			HardwareConfig HardwareConf = (HardwareConfig)Interop.Marshaller.PtrToGenericStruct(Ptr, typeof(HardwareConfig));
-
-			return HardwareConf;
+			return (HardwareConfig)Interop.Marshaller.PtrToGenericStruct(Ptr, typeof(HardwareConfig));
 		}
 
 		public static void SetErrorHandler(ErrorDelegate aCallback, IntPtr aParam)
@@ -296,38 +294,32 @@ namespace TORRADOR.Readers.Modules
 		public static string GetReaderDir()
 		{
 			IntPtr Ptr = TORRADOR.Readers.Interop.LowLevelAPI.GetReaderDir();
-			string DirPath = Marshal.PtrToStringAnsi(Ptr);
-			return DirPath;
+			return Marshal.PtrToStringAnsi(Ptr);
 		}
 		public static string GetExeDir()
 		{
 			IntPtr Ptr = TORRADOR.Readers.Interop.LowLevelAPI.GetExeDir();
-			string DirPath = Marshal.PtrToStringAnsi(Ptr);
-			return DirPath;
+			return Marshal.PtrToStringAnsi(Ptr);
 		}
 		public static string GetBinDir()
 		{
 			IntPtr Ptr = TORRADOR.Readers.Interop.LowLevelAPI.GetBinDir();
-			string DirPath = Marshal.PtrToStringAnsi(Ptr);
-			return DirPath;
+			return Marshal.PtrToStringAnsi(Ptr);
 		}
 		public static string GetConfigDir()
 		{
 			IntPtr Ptr = TORRADOR.Readers.Interop.LowLevelAPI.GetConfigDir();
-			string DirPath = Marshal.PtrToStringAnsi(Ptr);
-			return DirPath;
+			return Marshal.PtrToStringAnsi(Ptr);
 		}
 		public static string GetPluginDir()
 		{
 			IntPtr Ptr = TORRADOR.Readers.Interop.LowLevelAPI.GetPluginDir();
-			string DirPath = Marshal.PtrToStringAnsi(Ptr);
-			return DirPath;
+			return Marshal.PtrToStringAnsi(Ptr);
 		}
 		public static string GetDataDir()
 		{
 			IntPtr Ptr = TORRADOR.Readers.Interop.LowLevelAPI.GetDataDir();
-			string DirPath = Marshal.PtrToStringAnsi(Ptr);
-			return DirPath;
+			return Marshal.PtrToStringAnsi(Ptr);
 		}
 
 		public static ErrorCode LoadCameraImageSettings(ref CameraSettings aCameraSettings, ref DocDetectSettings aDocDetectSettings, ref DocPositionSettings aDocPosSettings, ref ImgSettings aImageSettings, ref PhotoSettings aPhotoSettings, ref OCRSettings aOcrSettings, ref OCRUserSettings aOcrUserSettings, ref DirtDetectSet aDirtDetectSettings)

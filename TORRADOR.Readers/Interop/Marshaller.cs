@@ -612,16 +612,16 @@ namespace TORRADOR.Readers.Interop
 
 		internal static MagtekMsrSwipeData PtrToMagtekMsrSwipeData(IntPtr aDataPtr, int aDataLength)
 		{
-			MagtekMsrSwipeData lMag23Swipedata;
+			MagtekMsrSwipeData lMagtekMsrSwipeData;
 			if (aDataPtr != IntPtr.Zero)
 			{
-				lMag23Swipedata = (MagtekMsrSwipeData)Marshal.PtrToStructure(aDataPtr, typeof(MagtekMsrSwipeData));
+				lMagtekMsrSwipeData = (MagtekMsrSwipeData)Marshal.PtrToStructure(aDataPtr, typeof(MagtekMsrSwipeData));
 			}
 			else
 			{
-				lMag23Swipedata = new MagtekMsrSwipeData();
+				lMagtekMsrSwipeData = new MagtekMsrSwipeData();
 			}
-			return lMag23Swipedata;
+			return lMagtekMsrSwipeData;
 		}
 
 
@@ -639,13 +639,13 @@ namespace TORRADOR.Readers.Interop
 			lManagedAAMVAData.DataItemCount = lAAMVAData.DataItemCount;
 			lManagedAAMVAData.DataItems = new TORRADOR.Readers.AAMVADataItem[lAAMVAData.DataItemCount];
 
-			int lSizeOfCodelineElement = Marshal.SizeOf(typeof(TORRADOR.Readers.Interop.AAMVADataItem));
+			int lSizeOfDataItem = Marshal.SizeOf(typeof(TORRADOR.Readers.Interop.AAMVADataItem));
 			for (int i = 0; i < lAAMVAData.DataItemCount; i++)
 			{
-				IntPtr lPtrToCodeline = new IntPtr(lAAMVAData.DataItems.ToInt64() + (lSizeOfCodelineElement * i));
+				IntPtr lPtrToDataItem = new IntPtr(lAAMVAData.DataItems.ToInt64() + (lSizeOfDataItem * i));
 
 				TORRADOR.Readers.Interop.AAMVADataItem lAAMVADataItem
-					 = (TORRADOR.Readers.Interop.AAMVADataItem)Marshal.PtrToStructure(lPtrToCodeline, typeof(TORRADOR.Readers.Interop.AAMVADataItem));
+					 = (TORRADOR.Readers.Interop.AAMVADataItem)Marshal.PtrToStructure(lPtrToDataItem, typeof(TORRADOR.Readers.Interop.AAMVADataItem));
 
 
 				lManagedAAMVAData.DataItems[i].ID = lAAMVADataItem.ID;
@@ -710,7 +710,6 @@ namespace TORRADOR.Readers.Interop
 			{
 				lQaCodelineMeasurements = (Readers.FullPage.QaCodelineMeasurements)Marshal.PtrToStructure(aDataPtr, typeof(Readers.FullPage.QaCodelineMeasurements));
 
-				byte[] lRawResults = PtrToByteArray(aDataPtr, aDataLen);
 			}
 			else
 			{

@@ -58,7 +58,7 @@ namespace TORRADOR.Readers.Modules
 
             Microsoft.Interop.GdiPlus.Bitmap bitmap = new Microsoft.Interop.GdiPlus.Bitmap();
 
-            bitmap.vTable = (int)bmpunm.vTable;
+            bitmap.vTable = bmpunm.vTable;
             bitmap.nativeImage = bmpunm.nativeImage;
             bitmap.loadStatus = bmpunm.loadStatus;
             bitmap.lastResult = bmpunm.lastResult;

@@ -43,7 +43,7 @@ namespace TORRADOR.Readers.Modules
             MulticastDelegate dataCallback = null;
             if (aDataCallback != null)
             {
-                dataCallback = (MulticastDelegate)aDataCallback;
+                dataCallback = aDataCallback;
             }
 
             return LowLevelAPI.CollectQAMeasurements(aBlocking, aInputImage, ref aOCRSettings, ref aOCRUserSettings, ref aDocPosition,

@@ -107,13 +107,13 @@ namespace TORRADOR.Readers.Modules
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
         public struct RFAccessControlPasswords
         {
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 200)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.MAX_CODELINE_LENGTH)]
             public string puFullMRZ;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 40)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.MAX_CODELINE_FIELD_LENGTH)]
             public string puDocNumber;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 40)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.MAX_CODELINE_FIELD_LENGTH)]
             public string puDateOfBirth;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 40)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Interop.Constants.MAX_CODELINE_FIELD_LENGTH)]
             public string puDateOfExpiry;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 10)]
             public string puCardAccessNumber;

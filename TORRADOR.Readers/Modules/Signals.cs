@@ -29,16 +29,16 @@ namespace TORRADOR.Readers.Modules
 		{
             ErrorCode retVal = ErrorCode.NO_ERROR_OCCURRED;
 
-            GCHandle locationsConvertCheck = Marshaller.CreatePinnedAnsiString(aFileLocations);
-            GCHandle wavLocationsConvertCheck = Marshaller.CreatePinnedAnsiString(aWavFileLocation);
+            GCHandle pinnedLocations = Marshaller.CreatePinnedAnsiString(aFileLocations);
+            GCHandle pinnedWavLocation = Marshaller.CreatePinnedAnsiString(aWavFileLocation);
 
             try
             {
-                retVal = LowLevelAPI.SignalInitialise(locationsConvertCheck.AddrOfPinnedObject(), wavLocationsConvertCheck.AddrOfPinnedObject());
+                retVal = LowLevelAPI.SignalInitialise(pinnedLocations.AddrOfPinnedObject(), pinnedWavLocation.AddrOfPinnedObject());
             }
             finally
             {
-                Marshaller.FreeGCHandles(locationsConvertCheck, wavLocationsConvertCheck);
+                Marshaller.FreeGCHandles(pinnedLocations, pinnedWavLocation);
             }
 
 			return retVal;

@@ -70,11 +70,11 @@ namespace TORRADOR.Readers.Modules
 
             if (aDataCallback != null)
             {
-                dataCallback = (MulticastDelegate)aDataCallback;
+                dataCallback = aDataCallback;
             }
             if (aEventCallback != null)
             {
-                eventCallback = (MulticastDelegate)aEventCallback;
+                eventCallback = aEventCallback;
             }
 
             IntPtr eventHandle = IntPtr.Zero;
@@ -112,12 +112,12 @@ namespace TORRADOR.Readers.Modules
             MulticastDelegate eventCallback = null;
             if (aDataCallback != null)
             {
-                dataCallback = (MulticastDelegate)aDataCallback;
+                dataCallback = aDataCallback;
             }
 
             if (aEventCallback != null)
             {
-                eventCallback = (MulticastDelegate)aEventCallback;
+                eventCallback = aEventCallback;
             }
 
             IntPtr eventHandle = IntPtr.Zero;
@@ -175,12 +175,12 @@ namespace TORRADOR.Readers.Modules
             MulticastDelegate eventCallback = null;
             if (aDataCallback != null)
             {
-                dataCallback = (MulticastDelegate)aDataCallback;
+                dataCallback = aDataCallback;
             }
 
             if (aEventCallback != null)
             {
-                eventCallback = (MulticastDelegate)aEventCallback;
+                eventCallback = aEventCallback;
             }
 
             IntPtr eventHandle = IntPtr.Zero;
@@ -230,12 +230,12 @@ namespace TORRADOR.Readers.Modules
             MulticastDelegate eventCallback = null;
             if (aDataCallback != null)
             {
-                dataCallback = (MulticastDelegate)aDataCallback;
+                dataCallback = aDataCallback;
             }
 
             if (aEventCallback != null)
             {
-                eventCallback = (MulticastDelegate)aEventCallback;
+                eventCallback = aEventCallback;
             }
 
             IntPtr eventHandle = IntPtr.Zero;
@@ -272,12 +272,12 @@ namespace TORRADOR.Readers.Modules
             MulticastDelegate eventCallback = null;
             if (aDataCallback != null)
             {
-                dataCallback = (MulticastDelegate)aDataCallback;
+                dataCallback = aDataCallback;
             }
 
             if (aEventCallback != null)
             {
-                eventCallback = (MulticastDelegate)aEventCallback;
+                eventCallback = aEventCallback;
             }
 
             IntPtr eventHandle = IntPtr.Zero;

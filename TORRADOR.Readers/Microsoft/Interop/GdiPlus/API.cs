@@ -51,15 +51,15 @@ namespace Microsoft.Interop.GdiPlus {
 			System.Drawing.Rectangle rect
 				= new System.Drawing.Rectangle(0,0,imageWidth, imageHeight);
 
-			System.Drawing.Imaging.PixelFormat pixelFarmat
+			System.Drawing.Imaging.PixelFormat pixelFormat
 				= System.Drawing.Imaging.PixelFormat.Undefined;
-			GdipGetImagePixelFormat(aUnmanagedBitmap.nativeImage, ref pixelFarmat);
+			GdipGetImagePixelFormat(aUnmanagedBitmap.nativeImage, ref pixelFormat);
 
 			// First, use GdipBitmapLockBits with lockmode as ImageLockModeRead
 			// to read native bitmap's pixel to managed BitmapData instance 
 			BitmapData nativeBmpData = new BitmapData();
 			status = GdipBitmapLockBits(aUnmanagedBitmap.nativeImage, ref rect,
-				ImageLockMode.Read, pixelFarmat, ref nativeBmpData);
+				ImageLockMode.Read, pixelFormat, ref nativeBmpData);
 			// Can not lock the bitmap correctly, return a null instead
 			if (status != GpStatus.Ok)
 				return lManagedBmp;
@@ -78,11 +78,11 @@ namespace Microsoft.Interop.GdiPlus {
 
 			// Create the managed Bitmap instance
 			lManagedBmp = new System.Drawing.Bitmap(rect.Width,
-				rect.Height, pixelFarmat);
+				rect.Height, pixelFormat);
 
 			// Set managed Bitmap's pixel from byte array
 			// create a ColorPalette if the pixelformat is Format8bppIndexed
-			if (pixelFarmat == System.Drawing.Imaging.PixelFormat.Format8bppIndexed)
+			if (pixelFormat == System.Drawing.Imaging.PixelFormat.Format8bppIndexed)
             {
                 System.Drawing.Imaging.ColorPalette lColorPalette = lManagedBmp.Palette;
 
@@ -98,7 +98,7 @@ namespace Microsoft.Interop.GdiPlus {
             System.Drawing.Imaging.BitmapData managedData = lManagedBmp.LockBits(
                 rect,
                 System.Drawing.Imaging.ImageLockMode.WriteOnly,
-                pixelFarmat);
+                pixelFormat);
 
 			// Copy all bytes of Byte array to managed pixel address simply
             System.Runtime.InteropServices.Marshal.Copy(pixelValues, 0,
