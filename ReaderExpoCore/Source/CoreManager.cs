@@ -71,13 +71,13 @@ namespace ReaderExpoCore.Source
 			InitCallback aInitCallback,
 			GetConfigCallback aGetConfigCallback,
 			SetConfigCallback aSetConfigCallback,
-			SchemeInitCallback aWindowsInitCallback)
+			SchemeInitCallback aSchemeInitCallback)
 		{
 			// CreateInstance may run only once; a second call throws instead of replacing the
 			// core.
 			if (prInstance == null)
 			{
-				prInstance = new CoreManager(aMainForm, aContainerPanel, aInterfaceCallback, aInitCallback, aGetConfigCallback, aSetConfigCallback, aWindowsInitCallback);
+				prInstance = new CoreManager(aMainForm, aContainerPanel, aInterfaceCallback, aInitCallback, aGetConfigCallback, aSetConfigCallback, aSchemeInitCallback);
 			}
 			else
 			{
@@ -97,7 +97,7 @@ namespace ReaderExpoCore.Source
 			InitCallback aInitCallback,
 			GetConfigCallback aGetConfigCallback,
 			SetConfigCallback aSetConfigCallback,
-			SchemeInitCallback aWindowsInitCallback)
+			SchemeInitCallback aSchemeInitCallback)
 		{
 			prMainForm = aMainForm;
 			prContainerPanel = aContainerPanel;
@@ -106,7 +106,7 @@ namespace ReaderExpoCore.Source
 			prInitCallback = aInitCallback;
 			prGetConfigCallback = aGetConfigCallback;
 			prSetConfigCallback = aSetConfigCallback;
-			prWindowsInitCallback = aWindowsInitCallback;
+			prSchemeInitCallback = aSchemeInitCallback;
 
 			InitCoreModules();
 		}
@@ -118,7 +118,7 @@ namespace ReaderExpoCore.Source
 
 		public SchemeInitCallback SchemeInitCallback
 		{
-			get { return prWindowsInitCallback; }
+			get { return prSchemeInitCallback; }
 		}
 
 
@@ -127,14 +127,14 @@ namespace ReaderExpoCore.Source
 			get { return prContainerPanel; }
 		}
 
-		private object lockWindowManagers = new object();
+		private object prLockWindowManagers = new object();
 		/// <summary>
 		/// Deactivates every panel before its window, then empties both dictionaries, removing the
 		/// "" default entries too.
 		/// </summary>
 		public void ClearWindowManagers()
 		{
-			lock (lockWindowManagers)
+			lock (prLockWindowManagers)
 			{
 				foreach (KeyValuePair<string, FloatingPanelManager> lKeySet in this.PanelManager)
 				{
@@ -267,7 +267,7 @@ namespace ReaderExpoCore.Source
 		}
 
 		//	This callback is a funcition that lets the core tell the interface how to create the windows it needs to...
-		private SchemeInitCallback prWindowsInitCallback;
+		private SchemeInitCallback prSchemeInitCallback;
 
 		public void Initialise()
 		{

@@ -44,7 +44,7 @@ namespace ReaderExpoCore.Source.FloatingDialogue
         /// <param name="aCaption">Panel's caption.</param>
         /// <param name="aCapabilities">Panel's capabilities.</param>
         public FloatingDialogue(DialogueIDContainer aDialogueID, String aCaption, Capability aCapabilities)
-            : base((int)(EnumContainer)aDialogueID, aCaption, aCapabilities)
+            : base(aDialogueID, aCaption, aCapabilities)
         {
             prDialogueID = aDialogueID;
             InitializeComponent();

@@ -106,7 +106,7 @@ namespace ReaderExpoCore.Source.FloatingPanel
         /// <param name="aCapabilities">Valid FP Capabilities</param>
         /// <param name="aFeatures">Feature requirements</param>
         public FloatingPanel(EnumContainer aPanelID, string aCaption, Capability aCapabilities, EnumContainer[] aFeatures)
-            : base((int)aPanelID, aCaption, aCapabilities | Capability.ShowSubCaption)
+            : base(aPanelID, aCaption, aCapabilities | Capability.ShowSubCaption)
         {
             // The base call above passes the ID through EnumContainer's implicit int conversion,
             // which gives 0 for null. It always adds ShowSubCaption, because the elapsed time is

@@ -45,9 +45,9 @@ namespace ReaderExpoCore.Source.FloatingPanel
             // the loop or the enumerator throws.
             foreach (EnumContainer lPanelID in prActivePanels)
             {
-                if (prWindowMgr.GetFloatingWindow((int)lPanelID) is FloatingPanel)
+                if (prWindowMgr.GetFloatingWindow(lPanelID) is FloatingPanel)
                 {
-                    (prWindowMgr.GetFloatingWindow((int)lPanelID) as FloatingPanel).OnDocFound();
+                    (prWindowMgr.GetFloatingWindow(lPanelID) as FloatingPanel).OnDocFound();
                 }
             }
         }
@@ -56,9 +56,9 @@ namespace ReaderExpoCore.Source.FloatingPanel
         {
             foreach (EnumContainer lPanelID in prActivePanels)
             {
-                if (prWindowMgr.GetFloatingWindow((int)lPanelID) is FloatingPanel)
+                if (prWindowMgr.GetFloatingWindow(lPanelID) is FloatingPanel)
                 {
-                    (prWindowMgr.GetFloatingWindow((int)lPanelID) as FloatingPanel).OnStartOfDocumentData();
+                    (prWindowMgr.GetFloatingWindow(lPanelID) as FloatingPanel).OnStartOfDocumentData();
                 }
             }
         }
@@ -67,9 +67,9 @@ namespace ReaderExpoCore.Source.FloatingPanel
         {
             foreach (EnumContainer lPanelID in prActivePanels)
             {
-                if (prWindowMgr.GetFloatingWindow((int)lPanelID) is FloatingPanel)
+                if (prWindowMgr.GetFloatingWindow(lPanelID) is FloatingPanel)
                 {
-                    (prWindowMgr.GetFloatingWindow((int)lPanelID) as FloatingPanel).OnEndOfDocumentData();
+                    (prWindowMgr.GetFloatingWindow(lPanelID) as FloatingPanel).OnEndOfDocumentData();
                 }
             }
         }
@@ -78,9 +78,9 @@ namespace ReaderExpoCore.Source.FloatingPanel
         {
             foreach (EnumContainer lPanelID in prActivePanels)
             {
-                if (prWindowMgr.GetFloatingWindow((int)lPanelID) is FloatingPanel)
+                if (prWindowMgr.GetFloatingWindow(lPanelID) is FloatingPanel)
                 {
-                    (prWindowMgr.GetFloatingWindow((int)lPanelID) as FloatingPanel).OnStartOfSwipeData();
+                    (prWindowMgr.GetFloatingWindow(lPanelID) as FloatingPanel).OnStartOfSwipeData();
                 }
             }
         }
@@ -89,9 +89,9 @@ namespace ReaderExpoCore.Source.FloatingPanel
         {
             foreach (EnumContainer lPanelID in prActivePanels)
             {
-                if (prWindowMgr.GetFloatingWindow((int)lPanelID) is FloatingPanel)
+                if (prWindowMgr.GetFloatingWindow(lPanelID) is FloatingPanel)
                 {
-                    (prWindowMgr.GetFloatingWindow((int)lPanelID) as FloatingPanel).OnEndOfSwipeData();
+                    (prWindowMgr.GetFloatingWindow(lPanelID) as FloatingPanel).OnEndOfSwipeData();
                 }
             }
         }
@@ -100,9 +100,9 @@ namespace ReaderExpoCore.Source.FloatingPanel
         {
             foreach (EnumContainer lPanelID in prActivePanels)
             {
-                if (prWindowMgr.GetFloatingWindow((int)lPanelID) is FloatingPanel)
+                if (prWindowMgr.GetFloatingWindow(lPanelID) is FloatingPanel)
                 {
-                    (prWindowMgr.GetFloatingWindow((int)lPanelID) as FloatingPanel).OnUHFComplete();
+                    (prWindowMgr.GetFloatingWindow(lPanelID) as FloatingPanel).OnUHFComplete();
                 }
             }
         }
@@ -111,19 +111,19 @@ namespace ReaderExpoCore.Source.FloatingPanel
         {
             // A window with this ID can exist without being a FloatingPanel; that still counts as
             // having no panel.
-            return (prWindowMgr.HasFloatingWindow((int)aPanelID) && prWindowMgr.GetFloatingWindow((int)aPanelID) is FloatingPanel);
+            return (prWindowMgr.HasFloatingWindow(aPanelID) && prWindowMgr.GetFloatingWindow(aPanelID) is FloatingPanel);
         }
 
         public FloatingPanel GetPanel(EnumContainer aPanelID)
         {
-            if (!prWindowMgr.HasFloatingWindow((int)aPanelID) || !(prWindowMgr.GetFloatingWindow((int)aPanelID) is FloatingPanel))
+            if (!prWindowMgr.HasFloatingWindow(aPanelID) || !(prWindowMgr.GetFloatingWindow(aPanelID) is FloatingPanel))
             {
                 // A missing panel is reported as a warning rather than thrown, so callers must
                 // handle a null return.
                 ErrorManager.Instance.FireError(MessageLevel.Warning, string.Format("Could not find panel {0}.", aPanelID), null);
                 return null;
             }
-            return prWindowMgr.GetFloatingWindow((int)aPanelID) as FloatingPanel;
+            return prWindowMgr.GetFloatingWindow(aPanelID) as FloatingPanel;
         }
 
         public void AddPanel(FloatingPanel aPanel)
@@ -145,7 +145,7 @@ namespace ReaderExpoCore.Source.FloatingPanel
             {
                 prPanelIDs.Remove(UniqueID);
             }
-            prWindowMgr.RemoveFloatingWindow((int)UniqueID);
+            prWindowMgr.RemoveFloatingWindow(UniqueID);
         }
 
         public void ActivatePanel(EnumContainer aUniqueID, Point aPanelPosition, List<EnumContainer> aActiveParams)
@@ -160,7 +160,7 @@ namespace ReaderExpoCore.Source.FloatingPanel
         public void ActivatePanel(string panelName, EnumContainer aUniqueID, Point aPanelPosition, List<EnumContainer> aActiveParams)
         {
             bool lOK = true;
-            if (!lOK || !prWindowMgr.HasFloatingWindow((int)aUniqueID) || !(prWindowMgr.GetFloatingWindow((int)aUniqueID) is FloatingPanel)
+            if (!lOK || !prWindowMgr.HasFloatingWindow(aUniqueID) || !(prWindowMgr.GetFloatingWindow(aUniqueID) is FloatingPanel)
                 || prActivePanels.Contains(aUniqueID))
             {
                 lOK = false;
@@ -170,9 +170,9 @@ namespace ReaderExpoCore.Source.FloatingPanel
             {
                 // The window is shown through a timer, so it becomes visible only after this
                 // method returns.
-                prWindowMgr.ActivateFloatingWindow((int)aUniqueID);
+                prWindowMgr.ActivateFloatingWindow(aUniqueID);
                 prActivePanels.Add(aUniqueID);
-                FloatingPanel lPanel = prWindowMgr.GetFloatingWindow((int)aUniqueID) as FloatingPanel;
+                FloatingPanel lPanel = prWindowMgr.GetFloatingWindow(aUniqueID) as FloatingPanel;
                 // Location is set after activation, which overrides any position the window had
                 // before.
                 lPanel.Location = aPanelPosition;
@@ -195,7 +195,7 @@ namespace ReaderExpoCore.Source.FloatingPanel
         public void DeactivatePanel(string panelName, EnumContainer aPanelID)
         {
             bool lOK = true;
-            if (!lOK || !prWindowMgr.HasFloatingWindow((int)aPanelID) || !(prWindowMgr.GetFloatingWindow((int)aPanelID) is FloatingPanel))
+            if (!lOK || !prWindowMgr.HasFloatingWindow(aPanelID) || !(prWindowMgr.GetFloatingWindow(aPanelID) is FloatingPanel))
             {
                 lOK = false;
             }
@@ -204,10 +204,10 @@ namespace ReaderExpoCore.Source.FloatingPanel
             {
                 // Does nothing when the window is already inactive, but the feature deactivation
                 // below still runs.
-                prWindowMgr.DeactivateFloatingWindow((int)aPanelID);
+                prWindowMgr.DeactivateFloatingWindow(aPanelID);
                 // List.Remove drops only the first copy of an ID that was added more than once.
                 prActivePanels.Remove(aPanelID);
-                FloatingPanel lPanel = prWindowMgr.GetFloatingWindow((int)aPanelID) as FloatingPanel;
+                FloatingPanel lPanel = prWindowMgr.GetFloatingWindow(aPanelID) as FloatingPanel;
                 List<EnumContainer> lRequiredFeatures = lPanel.RequiredFeatures;
                 foreach (EnumContainer lFeatureID in lRequiredFeatures)
                 {
@@ -215,7 +215,7 @@ namespace ReaderExpoCore.Source.FloatingPanel
                     // compare equal, so it matches the one given at activation.
                     CoreManager.Instance.FeatureManager.DeactivateFeature(lFeatureID, new DataEventCallback(lPanel.ReceiveDataEvent));
                 }
-                (prWindowMgr.GetFloatingWindow((int)aPanelID) as FloatingPanel).OnDeactivation();
+                (prWindowMgr.GetFloatingWindow(aPanelID) as FloatingPanel).OnDeactivation();
             }
         }
 

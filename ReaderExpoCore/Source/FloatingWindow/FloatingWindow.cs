@@ -821,7 +821,7 @@ namespace ReaderExpoCore.Source.FloatingWindow {
 				return;
 			}
 
-			TextRenderingHint trh = aGraphics.TextRenderingHint;
+			TextRenderingHint previousRenderingHint = aGraphics.TextRenderingHint;
 			aGraphics.TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
 
 			aGraphics.FillRectangle(aCaptionBrush, aDrawingArea);
@@ -841,7 +841,7 @@ namespace ReaderExpoCore.Source.FloatingWindow {
 			// header's top.
 			aGraphics.DrawString(this.SubCaption, this.prSubCaptionFont, Brushes.Black, new PointF(aDrawingArea.Left + (aDrawingArea.Width - subSize.Width), aDrawingArea.Top));
 
-			aGraphics.TextRenderingHint = trh;
+			aGraphics.TextRenderingHint = previousRenderingHint;
 		}
 
 

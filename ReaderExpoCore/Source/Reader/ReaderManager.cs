@@ -40,7 +40,7 @@ namespace ReaderExpoCore.Source.Reader
         #region PRIVATE_MEMBERS
 
         // first time read flag
-        bool aFirstTime = true;
+        bool prFirstTime = true;
 
         /// <summary>
         /// Set once by Deinitialise. After that, state changes, settings requests and incoming
@@ -925,7 +925,7 @@ namespace ReaderExpoCore.Source.Reader
                 return;
 
             // enable default features: send only data which is required (returns closest visual doc match index and progress %)
-            lSettings.puDataToSend.send = 16384;
+            lSettings.puDataToSend.send = DataSendSet.Flags.DOCMARKERS;
             lSettings.puDataToSend.special = 0;
             lSettings.puDataToSend.progress = 1;              // image progress data to be returned
             lSettings.puDataToSend.sendRear = 0;              // send front doc data
@@ -964,10 +964,10 @@ namespace ReaderExpoCore.Source.Reader
             string lTempFileName = "";
             byte[] lBinaryData = null;
 
-            bool nIsValidTextOutput = (prSaveImages != SaveImages.SaveNone);
+            bool nIsValidBinaryOutput = (prSaveImages != SaveImages.SaveNone);
 
             // if valid, check data type
-            if (nIsValidTextOutput)
+            if (nIsValidBinaryOutput)
             {
                 // check if this type of RFID data should be saved
                 switch (aDataType)
@@ -986,13 +986,13 @@ namespace ReaderExpoCore.Source.Reader
 
                     default:
                         // Any other data type clears the flag so the save step below is skipped.
-                        nIsValidTextOutput = false;
+                        nIsValidBinaryOutput = false;
                         break;
                 }
             }
 
             // save data
-            if (nIsValidTextOutput)
+            if (nIsValidBinaryOutput)
             {
                 // do the save
                 if (prSaveImages == SaveImages.SaveLast)
@@ -1206,10 +1206,10 @@ namespace ReaderExpoCore.Source.Reader
         /// </summary>
         private void SaveIterativeBinary(object aFileName, byte[] aData)
         {
-            int lTempIndes = (int)CoreManager.Instance.GetConfig(ConfigSetting.LastSaveImagesIndex);
+            int lTempIndex = (int)CoreManager.Instance.GetConfig(ConfigSetting.LastSaveImagesIndex);
 
             // create file name & path
-            string lFilename = string.Format("{0:000}-{1}.BIN", lTempIndes, aFileName);
+            string lFilename = string.Format("{0:000}-{1}.BIN", lTempIndex, aFileName);
             string lPath = "";
 
             try
@@ -1279,10 +1279,10 @@ namespace ReaderExpoCore.Source.Reader
         /// </summary>
         private void SaveIterativeText(object aTextFileName, string aTextData)
         {
-            int lTempIndes = (int)CoreManager.Instance.GetConfig(ConfigSetting.LastSaveImagesIndex);
+            int lTempIndex = (int)CoreManager.Instance.GetConfig(ConfigSetting.LastSaveImagesIndex);
 
             // create file name & path
-            string lFilename = string.Format("{0:000}-{1}.TXT", lTempIndes, aTextFileName);
+            string lFilename = string.Format("{0:000}-{1}.TXT", lTempIndex, aTextFileName);
             string lPath = "";
 
             try
@@ -1352,14 +1352,14 @@ namespace ReaderExpoCore.Source.Reader
         /// </summary>
         private void SaveIterativeImage(object aImageFileName, Bitmap aBitmap)
         {
-            int lTempIndes = (int)CoreManager.Instance.GetConfig(ConfigSetting.LastSaveImagesIndex);
+            int lTempIndex = (int)CoreManager.Instance.GetConfig(ConfigSetting.LastSaveImagesIndex);
             ImageEncoding lImageEncoding = (ImageEncoding)CoreManager.Instance.GetConfig(ConfigSetting.SaveImagesEncoding);
 
             // create a filename with the extension based on encoding
             string lTempExt = lImageEncoding == ImageEncoding.JPEG ? "JPG" : "PNG";
 
             // create file name & path
-            string lFilename = string.Format("{0:000}-{1}.{2}", lTempIndes, aImageFileName, lTempExt);
+            string lFilename = string.Format("{0:000}-{1}.{2}", lTempIndex, aImageFileName, lTempExt);
             string lPath = "";
 
             try

@@ -171,7 +171,7 @@ namespace ReaderExpoCore.Source.Scheme
                 {
                     EnumContainer currID = currPanel.PanelIDs[i];
 
-                    if (aPanelID == (int)currID)
+                    if (aPanelID == currID)
                     {
                         currPanel.PanelPositions[i] = new Point(aLeft, aTop);
                         currPanel.PanelSizes[i]     = new Size(aWidth, aHeight);
@@ -265,11 +265,11 @@ namespace ReaderExpoCore.Source.Scheme
             }
 
             // Integrate available params.
-            List<EnumContainer> opList = this.FeatureParams.GetAcceptedParams();
+            List<EnumContainer> acceptedParams = this.FeatureParams.GetAcceptedParams();
 
             foreach (EnumContainer availableParam in AvailableParams)
             {
-                if (!opList.Contains(availableParam))
+                if (!acceptedParams.Contains(availableParam))
                 {
                     this.FeatureParams.AddAcceptedParam(availableParam, false);
                     this.FeatureParams.SetParamActive(availableParam, availableParam.OnByDefault);

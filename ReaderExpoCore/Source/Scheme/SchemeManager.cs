@@ -19,13 +19,13 @@ namespace ReaderExpoCore.Source.Scheme
     /// <summary>Allows hiding and showing of schemes.</summary>
     public sealed class SchemeManager
     {
-        #region SCHEMEMANAGER vARS
+        #region SCHEMEMANAGER VARS
         // A list of available schemes.
         private List<Scheme> prSchemes;
         // The current scheme.
         private String prActiveScheme = "";
         // The locker.
-        private Object lockerSchemes = new Object();
+        private Object prLockerSchemes = new Object();
 
         #endregion
 
@@ -305,7 +305,7 @@ namespace ReaderExpoCore.Source.Scheme
         /// <summary> Creates a Windows.Form panel to show the schemes in and
         /// and sets up the framework for showing/hiding the floater panels. </summary>
         /// <param name="lScheme"> The scheme being shown. </param>
-        public void CreateSchemePanels(Scheme lScheme)
+        public void CreateSchemePanels(Scheme aScheme)
         {
             // First clean the current scheme away.
             HideScheme(prActiveScheme);
@@ -319,7 +319,7 @@ namespace ReaderExpoCore.Source.Scheme
             Panel lPanel;
 
             // If the schemes has more than one panel in it,
-            if (lScheme.PanelDetails.Count > 1)
+            if (aScheme.PanelDetails.Count > 1)
             {
                 // Setup tab control page.
                 TabControl lTabControl = new TabControl();
@@ -328,7 +328,7 @@ namespace ReaderExpoCore.Source.Scheme
 
                 // Go through each panel detail
                 int currentTabNum = 0;
-                foreach (PanelDetails pd in lScheme.PanelDetails)
+                foreach (PanelDetails pd in aScheme.PanelDetails)
                 {
                     // Tab pages are added in order, so currentTabNum always indexes the page that
                     // was just added.
@@ -357,7 +357,7 @@ namespace ReaderExpoCore.Source.Scheme
             {
                 // The managers are keyed by the single group's PanelName, as the lookups by
                 // PanelDetails.PanelName expect; a scheme with no group keys them by its name.
-                String lName = lScheme.PanelDetails.Count > 0 ? lScheme.PanelDetails[0].PanelName : lScheme.Name;
+                String lName = aScheme.PanelDetails.Count > 0 ? aScheme.PanelDetails[0].PanelName : aScheme.Name;
                 CoreManager.Instance.FloatingWindowManager.Add( lName,
                         new FloatingWindowManager( CoreManager.Instance.ContainerPanel ) );
 
@@ -368,7 +368,7 @@ namespace ReaderExpoCore.Source.Scheme
             }
 
             // Inform the UI to subscribe new form to shortcuts etc.
-            CoreManager.Instance.SchemeInitCallback(lScheme.Name);
+            CoreManager.Instance.SchemeInitCallback(aScheme.Name);
         }
 
         /// <summary> Shows the scheme. </summary>
@@ -378,7 +378,7 @@ namespace ReaderExpoCore.Source.Scheme
             bool success;
             // The check, panel rebuild, plugin switch and active-name update all happen under one
             // lock, so two ShowScheme calls cannot interleave the teardown and rebuild.
-            lock (lockerSchemes)
+            lock (prLockerSchemes)
             {
                 success = true;
 
@@ -427,7 +427,7 @@ namespace ReaderExpoCore.Source.Scheme
         /// <param name="aName"> The name of the scheme to hide. </param>
         public void HideScheme( String aName )
         {
-            lock (lockerSchemes)
+            lock (prLockerSchemes)
             {
                 // ClearWindowManagers runs whatever aName is, and the argument itself is never
                 // used.
@@ -771,7 +771,7 @@ namespace ReaderExpoCore.Source.Scheme
         /// <param name="aPath"> The path to the schemes file. </param>
         /// <param name="lSchemes"> The list of schemes from the version 1.1 file. </param>
         /// <returns> True if successfully upgraded, false otherwise. </returns>
-        private bool Upgrade1_1_to1_2(String aPath, List<Scheme> lSchemes)
+        private bool Upgrade1_1_to1_2(String aPath, List<Scheme> aSchemes)
         {
             // Remove all schemes to avoid duplication.
             RemoveAllSchemes();
@@ -788,7 +788,7 @@ namespace ReaderExpoCore.Source.Scheme
             // Each puName is paired, in document order, with one puPanelDetails block. A differing
             // count would attach names to the wrong panels, so the upgrade stops and no schemes
             // are left loaded.
-            if (lNodes.Count != lSchemes.Count)
+            if (lNodes.Count != aSchemes.Count)
             {
                 ErrorManager.Instance.FireError( MessageLevel.SeriousError,
                                                  "Failed to upgrade scheme from version 1.1 to 1.2 due to scheme count mismatch.",
@@ -854,9 +854,9 @@ namespace ReaderExpoCore.Source.Scheme
             VersionNumber lNum;
             // Reassigning the parameter only affects this method. The caller's list still holds
             // the schemes from before the upgrade.
-            lSchemes = LoadSchemeFile( aPath, out lNum );
+            aSchemes = LoadSchemeFile( aPath, out lNum );
 
-            foreach (Scheme s in lSchemes)
+            foreach (Scheme s in aSchemes)
                 AddScheme( s );
 
             // AddScheme already saved after each add. This final save also writes the file after
@@ -870,7 +870,7 @@ namespace ReaderExpoCore.Source.Scheme
         /// <summary> Upgrades scheme to 1.3. </summary>
         /// <param name="aPath"> The file to load. </param>
         /// <param name="lSchemes"> The schemes </param>
-        private bool Upgrade1_2_to1_3(String aPath, List<Scheme> lSchemes)
+        private bool Upgrade1_2_to1_3(String aPath, List<Scheme> aSchemes)
         {
             // Remove all schemes to avoid duplication.
             RemoveAllSchemes();
@@ -976,9 +976,9 @@ namespace ReaderExpoCore.Source.Scheme
             // We now have an upgraded file.
             // Try again now the version of the file has changed.
             VersionNumber lNum;
-            lSchemes = LoadSchemeFile(aPath, out lNum);
+            aSchemes = LoadSchemeFile(aPath, out lNum);
 
-            foreach (Scheme s in lSchemes)
+            foreach (Scheme s in aSchemes)
                 AddScheme(s);
 
             SaveSchemes();
@@ -1001,11 +1001,11 @@ namespace ReaderExpoCore.Source.Scheme
                 // read from the reader SDK settings.
                 Reader.GetSettings( out rs );
                 
-                String lePath = Path.Combine(rs.puCfgDir, "DefaultSchemes.xml");
+                String lTemplatePath = Path.Combine(rs.puCfgDir, "DefaultSchemes.xml");
 
                 // Check that the DefaultSchemes.xml file exists and revert
                 // to it.
-                if (!File.Exists(lePath))
+                if (!File.Exists(lTemplatePath))
                 {
                     if (aRevertToDefault)
                     {
@@ -1029,7 +1029,7 @@ namespace ReaderExpoCore.Source.Scheme
 
                 // Load the default file
                 VersionNumber lNum;
-                List<Scheme> lSchemes = LoadSchemeFile( lePath, out lNum );
+                List<Scheme> lSchemes = LoadSchemeFile( lTemplatePath, out lNum );
                 
                 // Templates at version 1.0 or older only raise a warning. Nothing is added, but
                 // the empty set is still saved to aPath below.
@@ -1048,14 +1048,14 @@ namespace ReaderExpoCore.Source.Scheme
                 else if (lNum.CompareTo( new VersionNumber( 1, 1 ) ) == 0)
                 {
                     // The template is upgraded as a copy at the user path.
-                    File.Copy( lePath, aPath, true );
+                    File.Copy( lTemplatePath, aPath, true );
                     // If the 1.1 file was upgraded to 1.2, upgrade 1.2 to 1.3
                     if (Upgrade1_1_to1_2( aPath, lSchemes ))
                         Upgrade1_2_to1_3( aPath, lSchemes );
                 }
                 else if (lNum.CompareTo( new VersionNumber( 1, 2 ) ) == 0)
                 {
-                    File.Copy( lePath, aPath, true );
+                    File.Copy( lTemplatePath, aPath, true );
                     Upgrade1_2_to1_3( aPath, lSchemes );
                 }
                 else if (lNum.CompareTo( SchemesFileVersion ) == 0)

@@ -118,7 +118,7 @@ namespace ReaderExpoCore.Source.Utils
 				
 			// Listeners get the message with every CR and LF dropped, so "Line1\r\nLine2" arrives
 			// as "Line1Line2"; the log keeps the line breaks.
-			string robotFilteredMessage = "";
+			string filteredMessage = "";
 
 			foreach (char aChar in aErrorMessage)
 			{
@@ -131,7 +131,7 @@ namespace ReaderExpoCore.Source.Utils
 				}
 				else
 				{
-					robotFilteredMessage += aChar;
+					filteredMessage += aChar;
 				}
 			}
 
@@ -141,7 +141,7 @@ namespace ReaderExpoCore.Source.Utils
 				ErrorEvent(new ErrorEventArgs
 				{
 					MessageLevel = aMessageLevel,
-					ErrorMessage = robotFilteredMessage,
+					ErrorMessage = filteredMessage,
 					ExtraData = aExtraData
 				});
 			}

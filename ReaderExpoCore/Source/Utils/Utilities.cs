@@ -132,15 +132,15 @@ namespace ReaderExpoCore.Source.Utils
             return null;
         }
 
-        public static bool IsTypeOfBaseClass(Type lSubject, Type lBaseClass)
+        public static bool IsTypeOfBaseClass(Type aSubject, Type aBaseClass)
         {
-            Type lWorking = lSubject;
+            Type lWorking = aSubject;
             bool lFoundBase = false;
             // Stops at object, so passing typeof(object) as the base class returns false. A null
             // subject, or an interface (whose BaseType is null), throws.
             while (lWorking != typeof(object))
             {
-                if (lWorking == lBaseClass)
+                if (lWorking == aBaseClass)
                 {
                     lFoundBase = true;
                     break;
@@ -177,10 +177,10 @@ namespace ReaderExpoCore.Source.Utils
             // shares the common application data folder.
             if (Type.GetType("Mono.Runtime") != null)
             {
-                TORRADOR.Readers.FullPage.ReaderSettings gSettings;
-                TORRADOR.Readers.FullPage.Reader.GetSettings(out gSettings);
+                TORRADOR.Readers.FullPage.ReaderSettings lSettings;
+                TORRADOR.Readers.FullPage.Reader.GetSettings(out lSettings);
 
-                return gSettings.puCfgDir;
+                return lSettings.puCfgDir;
             }
             return GetOldSaveAreaLocation();
         }
@@ -189,10 +189,10 @@ namespace ReaderExpoCore.Source.Utils
         {
             if (Type.GetType("Mono.Runtime") != null)
             {
-                TORRADOR.Readers.FullPage.ReaderSettings gSettings;
-                TORRADOR.Readers.FullPage.Reader.GetSettings(out gSettings);
+                TORRADOR.Readers.FullPage.ReaderSettings lSettings;
+                TORRADOR.Readers.FullPage.Reader.GetSettings(out lSettings);
 
-                string lLogDir = gSettings.puLogDir;
+                string lLogDir = lSettings.puLogDir;
                 if (lLogDir == null)
                 {
                     // With no log directory set, logs go under the current working directory.
@@ -212,10 +212,10 @@ namespace ReaderExpoCore.Source.Utils
         {
             if (Type.GetType("Mono.Runtime") != null)
             {
-                TORRADOR.Readers.FullPage.ReaderSettings gSettings;
-                TORRADOR.Readers.FullPage.Reader.GetSettings(out gSettings);
+                TORRADOR.Readers.FullPage.ReaderSettings lSettings;
+                TORRADOR.Readers.FullPage.Reader.GetSettings(out lSettings);
 
-                string lDataDir = gSettings.puDataDir;
+                string lDataDir = lSettings.puDataDir;
                 // Unlike the log path, this has no fallback: Path.Combine throws if puDataDir is
                 // null.
                 string lReaderExpoDataDir = Path.Combine(lDataDir, "ReaderExpo");
@@ -232,16 +232,16 @@ namespace ReaderExpoCore.Source.Utils
         // if we are not using Mono API then return previous behaviour
         public static string GetOldSaveAreaLocation()
         {
-            string gCommonAppData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+            string lCommonAppData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
             // Created on every call if it is missing. The result ends in a separator, so callers
             // can append file names directly.
-            string lBasePath = Path.Combine(gCommonAppData, "PELDERIO\\ReaderExpo\\");
+            string lBasePath = Path.Combine(lCommonAppData, "PELDERIO\\ReaderExpo\\");
             if (!Directory.Exists(lBasePath))
             {
                 Directory.CreateDirectory(lBasePath);
             }
 
-            return Path.Combine(gCommonAppData, "PELDERIO\\ReaderExpo\\");
+            return Path.Combine(lCommonAppData, "PELDERIO\\ReaderExpo\\");
         }
     }
 }

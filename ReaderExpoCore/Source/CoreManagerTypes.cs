@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace ReaderExpoCore.Source
 {
-    #region CONDIG SETTING READ WRITE CALLBACK
+    #region CONFIG SETTING READ WRITE CALLBACK
 
     /// <summary> Delegate for reading user configuration settings. </summary>
     /// <param name="aConfigSetting"> The configuration setting to retrieve. </param>
